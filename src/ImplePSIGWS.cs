@@ -51,7 +51,7 @@ namespace PSIGImplementations
             if (!ParamConfigIsNull("Conection"))
                 this.ConnectionString1 = ConfigurationManager.AppSettings["Conection"];
             if (!ParamConfigIsNull("tracearOp"))
-                gTracearOp = ConfigurationManager.AppSettings["tracearOp"] == "true";
+                TracearOp = ConfigurationManager.AppSettings["tracearOp"] == "true";
             if (!ParamConfigIsNull("pathtrace"))
             {
                 if (gTracearOp)

@@ -51,7 +51,7 @@ namespace PSIGImplementations
 
             // Trace
             if (!ParamConfigIsNull("tracearOp"))
-                gTracearOp = ConfigurationManager.AppSettings["tracearOp"] == "true";
+                TracearOp = ConfigurationManager.AppSettings["tracearOp"] == "true";
             if (!ParamConfigIsNull("pathtrace"))
             {
                 if (gTracearOp)

@@ -34,8 +34,7 @@ namespace PSIGImplementations
         }
 
         /// <summary>
-        /// The setter also updates Util.gTracearOp. The constructor writes only the field, so
-        /// Util's flag changes only through this setter.
+        /// The setter also updates Util.gTracearOp, which decides whether Util writes the trace.
         /// </summary>
         public bool TracearOp
         {
@@ -58,7 +57,7 @@ namespace PSIGImplementations
         {
             if (ParamConfigIsNull("Conection") == false) ConnectionString1 = ConfigurationManager.AppSettings["Conection"];
             // Only the exact lower-case text "true" turns tracing on. "True" or "1" leave it off.
-            if (ParamConfigIsNull("tracearOp") == false) gTracearOp = ConfigurationManager.AppSettings["tracearOp"] == "true" ? true : false;
+            if (ParamConfigIsNull("tracearOp") == false) TracearOp = ConfigurationManager.AppSettings["tracearOp"] == "true" ? true : false;
             if (ParamConfigIsNull("pathtrace") == false)
             {
                 // The trace path is a format string whose {0} is filled with today's date when

@@ -246,7 +246,7 @@ namespace PSIGImplementations
                 DateTime lFechaUltimaCoincidenciaMascara = DateTime.MinValue;
                 double saldo = this.saldosContables.SaldoContable_Contabilidad(
                     this.saldosContables.EvolucionSaldo(pAl_dia, 0, pBase, pCodigo, pEsGrupo, pFechaDesde, pFechaHasta, lAmbienteDeEjecucion.Connection,
-                    lAmbienteDeEjecucion.DatosLlamada, out lFechaUltimaCoincidenciaMascara, pSoyEvolucion, pContabilidad),
+                    lAmbienteDeEjecucion.DatosLlamada, ref lFechaUltimaCoincidenciaMascara, pSoyEvolucion, pContabilidad),
                     pContabilidad
                 );
                 response.ResponseValue = saldo;
@@ -300,7 +300,7 @@ namespace PSIGImplementations
                 DateTime lFechaUltimaCoincidenciaMascara = DateTime.MinValue;
                 double saldo = lSaldosContables.SaldoContable_Contabilidad(
                     lSaldosContables.GetCredito(pAl_dia, pBase, pCodigo, pEsGrupo, pFechaDesde, pFechaHasta, lAmbienteDeEjecucion.Connection,
-                    lAmbienteDeEjecucion.DatosLlamada, out lFechaUltimaCoincidenciaMascara, pSoyEvolucion, pContabilidad),
+                    lAmbienteDeEjecucion.DatosLlamada, ref lFechaUltimaCoincidenciaMascara, pSoyEvolucion, pContabilidad),
                     pContabilidad
                 );
                 response.ResponseValue = saldo;
@@ -354,7 +354,7 @@ namespace PSIGImplementations
                 DateTime lFechaUltimaCoincidenciaMascara = DateTime.MinValue;
                 double saldo = lSaldosContables.SaldoContable_Contabilidad(
                     lSaldosContables.GetDebito(pAl_dia, pBase, pCodigo, pEsGrupo, pFechaDesde, pFechaHasta, lAmbienteDeEjecucion.Connection, lAmbienteDeEjecucion.DatosLlamada,
-                    out lFechaUltimaCoincidenciaMascara, pSoyEvolucion, pContabilidad),
+                    ref lFechaUltimaCoincidenciaMascara, pSoyEvolucion, pContabilidad),
                     pContabilidad
                 );
                 response.ResponseValue = saldo;

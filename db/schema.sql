@@ -1,0 +1,2 @@
+-- The one schema of the service: the system tables (users, permissions, sessions, the system
+-- company) and the company tables that the operations read. One PostgreSQL database may hold both.

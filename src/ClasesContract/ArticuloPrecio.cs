@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ClasesContract
+{
+    public class ArticuloPrecio
+    {
+        public string Articulo { get; set; }
+        public List<ListaDePreciosResponse> Precios { get; set; }
+    }
+}

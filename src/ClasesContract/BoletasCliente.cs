@@ -1,0 +1,6 @@
+namespace ClasesContract
+{
+    public class BoletasCliente
+    {
+    }
+}

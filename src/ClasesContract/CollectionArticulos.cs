@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace ClasesContract
+{
+    public class CollectionArticulos : List<string>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoArticulo
+    {
+        public string Articulo { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoArticuloAlternativo
+    {
+        public string Articulo { get; set; }
+    }
+}

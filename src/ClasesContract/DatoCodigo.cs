@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoCodigo
+    {
+        public string Codigo { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoFamilia
+    {
+        public string Familia { get; set; }
+    }
+}

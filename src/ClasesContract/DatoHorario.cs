@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoHorario
+    {
+        public string TipoHora { get; set; }
+    }
+}

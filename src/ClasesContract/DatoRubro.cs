@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoRubro
+    {
+        public string Rubro { get; set; }
+    }
+}

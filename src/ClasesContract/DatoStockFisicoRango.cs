@@ -1,0 +1,13 @@
+using System;
+
+namespace ClasesContract
+{
+    public class DatoStockFisicoRango
+    {
+        public string Estado { get; set; }
+        public string Articulo { get; set; }
+        public string Deposito { get; set; }
+        public DateTime Desde { get; set; }
+        public DateTime Hasta { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ClasesContract
+{
+    public class DatoTipoCambio
+    {
+        public double TipoCambio { get; set; }
+        public double Comprador { get; set; }
+        public double Vendedor { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoTipoVariedad
+    {
+        public string Variedad { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class DatoUsuario
+    {
+        public string Usuario { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class ItemArticulo
+    {
+        public string Codigo { get; set; }
+    }
+}

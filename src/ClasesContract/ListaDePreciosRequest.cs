@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class ListaDePreciosRequest
+    {
+        public string Nombre { get; set; }
+    }
+}

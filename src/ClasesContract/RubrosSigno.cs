@@ -1,0 +1,7 @@
+namespace ClasesContract
+{
+    public class RubrosSigno
+    {
+        public string Rubro { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ClasesContract
+{
+    public class StockFisicoSaldoArticulos
+    {
+        public string Articulo { get; set; }
+        public double Saldo { get; set; }
+    }
+}

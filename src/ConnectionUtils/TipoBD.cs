@@ -1,0 +1,8 @@
+namespace ConnectionUtils
+{
+    public enum TipoBD
+    {
+        BDPsig,
+        BDSeven
+    }
+}

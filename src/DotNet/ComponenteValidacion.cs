@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using PSIGContracts;
+using ConnectionUtils;
+
+namespace DotNet
+{
+    public class ComponenteValidacion
+    {
+        private static readonly Dictionary<TipoBD, ComponenteValidacion> gInstancias = new Dictionary<TipoBD, ComponenteValidacion>();
+
+        public static ComponenteValidacion GetInstance(TipoBD pTipoBD)
+        {
+            lock (gInstancias)
+            {
+                ComponenteValidacion lInstancia;
+                if (!gInstancias.TryGetValue(pTipoBD, out lInstancia))
+                {
+                    lInstancia = new ComponenteValidacion();
+                    gInstancias.Add(pTipoBD, lInstancia);
+                }
+                return lInstancia;
+            }
+        }
+        public void SetIdSesion(object pIdSesion)
+        {
+            throw new NotImplementedException();
+        }
+        public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pEntidad, string pAccion, TipoBD pTipoBD, string pConnectionStringSistema, object pNotificacion, string pTerminal, object pContextSistema)
+        {
+            throw new NotImplementedException();
+        }
+        public string GetUsuarioBaseDeDatos(DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public string GetContraseñaBaseDeDatos(DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

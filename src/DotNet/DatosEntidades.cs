@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using PSIGContracts;
+using ClasesContract;
+using PSIGContractsNull;
+using ConnectionUtils;
+
+namespace DotNet
+{
+    public class DatosEntidades
+    {
+        public DatosEntidades(TipoBD pTipoBD)
+        {
+        }
+        public List<string> GetFiltrosEntidad(EntidadPaginar pEntidad)
+        {
+            throw new NotImplementedException();
+        }
+        public List<string> GetDatosObtener(EntidadPaginar pEntidad, ConnectionClass pConnection, string pOrigen, bool pEsLocal)
+        {
+            throw new NotImplementedException();
+        }
+        public EntidadPaginar GetEntidadPaginarFromString(string pEntidad)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoRubro(string pRubro, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoCodigo(string pCodigo, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoArticulo(string pArticulo, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoBase(string pBase, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoEstadistica(string pEstadistica, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoFamilia(string pFamilia, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoCuentaAuxiliar(string pCuentaAuxiliar, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoMoneda(string pMoneda, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoEmpresa(string pAtributo, ConnectionClass pConnection, string pOrigen, bool pEsLocal)
+        {
+            throw new NotImplementedException();
+        }
+        public ResponseDatoEntidad DatoEjercicio(DateTime pFecha, int pDelta, string pAtributo, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoTipoCambio> GetTipoCambio(string pMoneda, DateTime? pFecha, bool pFechaExacta, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public double Vencimientos(string pRubro, string pCodigo, string pDocumento, string pContabilidad, DateTime pDesde, DateTime pHasta, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public FamiliaGrupoSubGrupo ObtenerLargoFamiliaGrupoSubGrupo(ConnectionClass pConnection, bool pEsLocal)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoArticuloNull> GetArticulosNull(DatoArticuloNull pArticulo, DatoArticuloNullProyeccion pProyeccion, ConnectionClass pConnection, bool pEsLocal)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoArticulo> GetArticulos(DatoArticulo pArticulo, DatoArticuloProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoArticuloUnidades> GetArticulosUnidades(string pArticulo, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoArticuloPrecio> GetArticulosPrecio(DatoArticuloPrecio pArticulo, ConnectionClass pConnection, bool p3)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoArticuloPrecioActualAnterior> GetArticulosPrecio_PrecioAnt(DatoArticuloPrecioActualAnterior pArticulo, ConnectionClass pConnection, bool p3)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoArticuloAlternativo> GetArticuloAlternativo(string pCodigoBarra, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoCodigo> GetCodigos(DatoCodigo pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoCodigoNull> GetCodigosNull(string pGrupoEconomico, DatoCodigoNull pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoCodigo> GetCodigosFromCuentaAuxiliar(string pCuentaAuxiliar, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoCodigoNull> GetCodigosFromCuentaAuxiliarFiltrado(string pCuentaAuxiliar, DatoCodigoNull pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoFamilia> GetFamilas(DatoFamilia pFamilia, DatoFamiliaProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoHorario> GetHorarios(DatoHorario pHorario, DatoHorarioProyeccion pProyeccion, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoEscalDtResponse> GetEscalDtn(DatoEscalDtRequest pDato, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoRubro> GetRubros(DatoRubro pRubro, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoUsuario> GetDatoUsuario(DatoUsuario pUsuario, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<DatoTipoVariedad> GetTipoVariedad(DatoTipoVariedad pDato, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<EmpresaCategorias> GetContactos_Empresa(string pEmpresas, string pCategorias, string pContacto, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<CategoriaEmpresas> GetContactos_Categoria(string pCategorias, string pEmpresas, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public ContactoCompleto GetContacto(string pEmpresa, string pContacto, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+        public List<FormaDePago> GetFormaPago(FormaDePago pFormaPago, ConnectionClass pConnection)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

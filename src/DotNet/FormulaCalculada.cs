@@ -1,0 +1,6 @@
+namespace DotNet
+{
+    public class FormulaCalculada
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using PSIGContracts;
+using ConnectionUtils;
+
+namespace Interfaces
+{
+    public class AmbienteDeEjecucion
+    {
+        public AmbienteDeEjecucion(DatosLlamada pDatosLlamada, ConnectionClass pConnection)
+        {
+            DatosLlamada = pDatosLlamada;
+            Connection = pConnection;
+        }
+        public ConnectionClass Connection { get; set; }
+        public DatosLlamada DatosLlamada { get; set; }
+        public Usuario Usuario { get; set; }
+        public Empresa Empresa { get; set; }
+        public string ConnectionStringSistema { get; set; }
+        public object ContextEmpresa { get; set; }
+        public object ContextSistema { get; set; }
+        public object Notificacion { get; set; }
+        public string Terminal { get; set; }
+        public object IdSesion { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Interfaces
+{
+    public class Empresa
+    {
+        public int IdEmpresa { get; set; }
+    }
+}

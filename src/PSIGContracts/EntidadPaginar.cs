@@ -1,0 +1,8 @@
+namespace PSIGContracts
+{
+    public enum EntidadPaginar
+    {
+        ClieContrato,
+        Rubro
+    }
+}

@@ -1,0 +1,6 @@
+namespace PSIGContracts
+{
+    public class FacturaContract
+    {
+    }
+}

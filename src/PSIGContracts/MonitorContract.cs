@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace PSIGContracts
+{
+    public class MonitorContract
+    {
+        public List<Fila> Filas { get; set; }
+    }
+}

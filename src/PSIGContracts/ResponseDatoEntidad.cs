@@ -1,0 +1,9 @@
+namespace PSIGContracts
+{
+    public class ResponseDatoEntidad
+    {
+        public int ResponseCode { get; set; }
+        public string ResponseDesc { get; set; }
+        public string ResponseValue { get; set; }
+    }
+}

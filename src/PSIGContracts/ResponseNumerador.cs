@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace PSIGContracts
+{
+    public class ResponseNumerador
+    {
+        public List<LocalNumero> Locales { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace PSIGContractsNull
+{
+    public class DatoArticuloNull
+    {
+        public string Articulo { get; set; }
+        public string Familia { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PSIGContractsNull
+{
+    public class DatoCodigoNull
+    {
+        public string Codigo { get; set; }
+    }
+}
