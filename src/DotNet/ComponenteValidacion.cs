@@ -28,6 +28,11 @@ namespace DotNet
         }
         public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pEntidad, string pAccion, TipoBD pTipoBD, string pConnectionStringSistema, object pNotificacion, string pTerminal, object pContextSistema)
         {
+            if (!pDatosLlamada.LogIn)
+            {
+                // The caller's login is a database login: what it may read is up to the database's own grants.
+                return true;
+            }
             throw new NotImplementedException();
         }
         public string GetUsuarioBaseDeDatos(DatosLlamada pDatosLlamada)
