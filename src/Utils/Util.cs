@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 
 namespace Utils
 {
@@ -36,13 +38,31 @@ namespace Utils
                 Tracear(lEx.GetType().Name + ": " + lEx.Message + Environment.NewLine + lEx.StackTrace, pEsLocal);
             }
         }
+        /// <summary>
+        /// The names of the fields that a projection object asks for (its true bool properties);
+        /// null when it asks for none, so that the caller returns the whole rows.
+        /// </summary>
         public static List<string> GetValoresProyeccion(object pProyeccion)
         {
-            throw new NotImplementedException();
+            if (pProyeccion == null)
+            {
+                return null;
+            }
+            List<string> lValores = pProyeccion.GetType().GetProperties()
+                .Where(p => p.PropertyType == typeof(bool) && (bool)p.GetValue(pProyeccion)).Select(p => p.Name).ToList();
+            return lValores.Count > 0 ? lValores : null;
         }
+        /// <summary>
+        /// A copy of pObjeto with only the fields named in pProyeccion filled.
+        /// </summary>
         public static object Proyectar(object pObjeto, List<string> pProyeccion)
         {
-            throw new NotImplementedException();
+            object lProyectado = Activator.CreateInstance(pObjeto.GetType());
+            foreach (PropertyInfo lPropiedad in pObjeto.GetType().GetProperties().Where(p => p.CanWrite && pProyeccion.Contains(p.Name)))
+            {
+                lPropiedad.SetValue(lProyectado, lPropiedad.GetValue(pObjeto));
+            }
+            return lProyectado;
         }
     }
 }
