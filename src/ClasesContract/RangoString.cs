@@ -2,5 +2,7 @@ namespace ClasesContract
 {
     public class RangoString
     {
+        public string Desde { get; set; }
+        public string Hasta { get; set; }
     }
 }
