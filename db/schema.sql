@@ -1,2 +1,33 @@
 -- The one schema of the service: the system tables (users, permissions, sessions, the system
 -- company) and the company tables that the operations read. One PostgreSQL database may hold both.
+
+-- Transacciones, facturas y monitores (issue 12)
+CREATE TABLE transacciones (
+    transaccion integer PRIMARY KEY,
+    fecha date NOT NULL,
+    tipodoc varchar(10) NOT NULL,
+    numero integer NOT NULL,
+    cliente varchar(20) NOT NULL,
+    vendedor varchar(20) NOT NULL,
+    total numeric(14,2) NOT NULL,
+    UNIQUE (fecha, tipodoc, numero)
+);
+CREATE TABLE transaccionlineas (
+    transaccion integer NOT NULL REFERENCES transacciones,
+    linea integer NOT NULL,
+    articulo varchar(20) NOT NULL,
+    cantidad numeric(14,2) NOT NULL,
+    importe numeric(14,2) NOT NULL,
+    PRIMARY KEY (transaccion, linea)
+);
+CREATE TABLE monitores (
+    codigo varchar(20) PRIMARY KEY,
+    nombre varchar(60) NOT NULL
+);
+CREATE TABLE monitorfilas (
+    monitor varchar(20) NOT NULL REFERENCES monitores,
+    fecha date NOT NULL,
+    tipodoc varchar(10) NOT NULL,
+    numero integer NOT NULL,
+    PRIMARY KEY (monitor, fecha, tipodoc, numero)
+);

@@ -1,6 +1,9 @@
 namespace PSIGContracts
 {
-    public class TransaccionContract
+    public class TransaccionContract : PKTransaccionContract
     {
+        public string Cliente { get; set; }
+        public string Vendedor { get; set; }
+        public double Total { get; set; }
     }
 }
