@@ -3,5 +3,6 @@ namespace ClasesContract
     public class DatoUsuario
     {
         public string Usuario { get; set; }
+        public string Password { get; set; }
     }
 }

@@ -122,6 +122,17 @@ namespace ConnectionUtils
                 }
             }
         }
+        public void CloseConnections(string pEmpresa)
+        {
+            lock (mAbiertas)
+            {
+                foreach (ConnectionClass lConnection in mLibres.Values.SelectMany(l => l).Where(c => c.Empresa == pEmpresa).ToList())
+                {
+                    Olvidar(lConnection);
+                    lConnection.OdbcConn.Dispose();
+                }
+            }
+        }
         private void Olvidar(ConnectionClass pConnection)
         {
             mAbiertas.Remove(pConnection);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using PSIGContracts;
 using ConnectionUtils;
 
@@ -8,6 +9,12 @@ namespace DotNet
     public class ComponenteValidacion
     {
         private static readonly Dictionary<TipoBD, ComponenteValidacion> gInstancias = new Dictionary<TipoBD, ComponenteValidacion>();
+        private readonly TipoBD mTipoBD;
+
+        private ComponenteValidacion(TipoBD pTipoBD)
+        {
+            mTipoBD = pTipoBD;
+        }
 
         public static ComponenteValidacion GetInstance(TipoBD pTipoBD)
         {
@@ -16,7 +23,7 @@ namespace DotNet
                 ComponenteValidacion lInstancia;
                 if (!gInstancias.TryGetValue(pTipoBD, out lInstancia))
                 {
-                    lInstancia = new ComponenteValidacion();
+                    lInstancia = new ComponenteValidacion(pTipoBD);
                     gInstancias.Add(pTipoBD, lInstancia);
                 }
                 return lInstancia;
@@ -33,15 +40,21 @@ namespace DotNet
                 // The caller's login is a database login: what it may read is up to the database's own grants.
                 return true;
             }
-            throw new NotImplementedException();
+            // An application user: valid login (password, active) and the permission for this entity and action.
+            return DatosSistema.Rechazo(pDatosLlamada, pTipoBD) == null
+                && new DatosSistema(pTipoBD).ValidarPermisoAccionSistema(pDatosLlamada, pEntidad, pAccion, pTipoBD, pConnectionStringSistema, pNotificacion, pTerminal, pContextSistema);
         }
         public string GetUsuarioBaseDeDatos(DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return (string)LoginBaseDeDatos(pDatosLlamada)["usuariobd"];
         }
         public string GetContraseñaBaseDeDatos(DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return (string)LoginBaseDeDatos(pDatosLlamada)["contrasenabd"];
+        }
+        private DataRow LoginBaseDeDatos(DatosLlamada pDatosLlamada)
+        {
+            return DatosSistema.Consultar(mTipoBD, "SELECT usuariobd, contrasenabd FROM usuarios WHERE usuario = ?", pDatosLlamada.Usuario).Rows[0];
         }
     }
 }

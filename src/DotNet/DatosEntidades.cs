@@ -134,7 +134,21 @@ namespace DotNet
         }
         public List<DatoUsuario> GetDatoUsuario(DatoUsuario pUsuario, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            List<DatoUsuario> lUsuarios = new List<DatoUsuario>();
+            using (System.Data.Odbc.OdbcCommand lComando = new System.Data.Odbc.OdbcCommand(
+                "SELECT usuario FROM usuarios WHERE usuario = ? AND contrasena = ? AND activo", pConnection.OdbcConn))
+            {
+                lComando.Parameters.AddWithValue("", pUsuario.Usuario);
+                lComando.Parameters.AddWithValue("", pUsuario.Password);
+                using (System.Data.Odbc.OdbcDataReader lLector = lComando.ExecuteReader())
+                {
+                    while (lLector.Read())
+                    {
+                        lUsuarios.Add(new DatoUsuario { Usuario = lLector.GetString(0) });
+                    }
+                }
+            }
+            return lUsuarios;
         }
         public List<DatoTipoVariedad> GetTipoVariedad(DatoTipoVariedad pDato, ConnectionClass pConnection)
         {
