@@ -9,5 +9,7 @@ namespace ClasesContract
         public string Lista { get; set; }
         public string Moneda { get; set; }
         public double Precio { get; set; }
+        public DateTime? FechaAnterior { get; set; }
+        public double? PrecioAnterior { get; set; }
     }
 }

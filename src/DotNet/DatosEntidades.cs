@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Odbc;
+using System.Linq;
 using PSIGContracts;
 using ClasesContract;
 using PSIGContractsNull;
@@ -86,15 +88,53 @@ namespace DotNet
         }
         public List<DatoArticuloUnidades> GetArticulosUnidades(string pArticulo, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("SELECT unidad, factor FROM unidadesarticulos WHERE articulo = ? ORDER BY unidad", pConnection.OdbcConn);
+            lComando.Parameters.AddWithValue("", pArticulo ?? "");
+            List<DatoArticuloUnidades> lUnidades = new List<DatoArticuloUnidades>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    DatoArticuloUnidades lUnidad = new DatoArticuloUnidades();
+                    lUnidad.Articulo = pArticulo;
+                    lUnidad.Unidad = lLector.GetString(0);
+                    lUnidad.Factor = Convert.ToDouble(lLector.GetValue(1));
+                    lUnidades.Add(lUnidad);
+                }
+            }
+            return lUnidades;
         }
+        /// <summary>
+        /// Los precios vigentes a pArticulo.Fecha (hoy si no viene) por artículo, lista y moneda; Articulo,
+        /// Lista y Moneda vacíos no filtran.
+        /// </summary>
         public List<DatoArticuloPrecio> GetArticulosPrecio(DatoArticuloPrecio pArticulo, ConnectionClass pConnection, bool p3)
         {
-            throw new NotImplementedException();
+            return ListaDePrecio.GetPreciosPedidos(pArticulo.Articulo, pArticulo.Lista, pArticulo.Moneda, pArticulo.Fecha, pConnection)
+                .Select(p => p[0]).ToList();
         }
+        /// <summary>
+        /// Como GetArticulosPrecio, con el precio anterior al vigente y su fecha (nulos si no hubo).
+        /// </summary>
         public List<DatoArticuloPrecioActualAnterior> GetArticulosPrecio_PrecioAnt(DatoArticuloPrecioActualAnterior pArticulo, ConnectionClass pConnection, bool p3)
         {
-            throw new NotImplementedException();
+            List<DatoArticuloPrecioActualAnterior> lPrecios = new List<DatoArticuloPrecioActualAnterior>();
+            foreach (List<DatoArticuloPrecio> lFilas in ListaDePrecio.GetPreciosPedidos(pArticulo.Articulo, pArticulo.Lista, pArticulo.Moneda, pArticulo.Fecha, pConnection))
+            {
+                DatoArticuloPrecioActualAnterior lPrecio = new DatoArticuloPrecioActualAnterior();
+                lPrecio.Articulo = lFilas[0].Articulo;
+                lPrecio.Lista = lFilas[0].Lista;
+                lPrecio.Moneda = lFilas[0].Moneda;
+                lPrecio.Fecha = lFilas[0].Fecha;
+                lPrecio.Precio = lFilas[0].Precio;
+                if (lFilas.Count > 1)
+                {
+                    lPrecio.FechaAnterior = lFilas[1].Fecha;
+                    lPrecio.PrecioAnterior = lFilas[1].Precio;
+                }
+                lPrecios.Add(lPrecio);
+            }
+            return lPrecios;
         }
         public List<DatoArticuloAlternativo> GetArticuloAlternativo(string pCodigoBarra, ConnectionClass pConnection)
         {
