@@ -1,15 +1,132 @@
 -- The one schema of the service: the system tables (users, permissions, sessions, the system
 -- company) and the company tables that the operations read. One PostgreSQL database may hold both.
 
+-- Numeradores y boletas (issue 14)
+CREATE TABLE numeradores (
+    numerador varchar(20) NOT NULL,
+    local varchar(20) NOT NULL,
+    numero integer NOT NULL,
+    PRIMARY KEY (numerador, local)
+);
+CREATE TABLE boletas (
+    numero integer PRIMARY KEY,
+    cliente varchar(20) NOT NULL,
+    tecnico varchar(20) NOT NULL,
+    fecha date NOT NULL,
+    minutos integer NOT NULL,
+    pendiente boolean NOT NULL,
+    facturacion varchar(20) NOT NULL,
+    contrato varchar(20) NOT NULL
+);
+
+-- Transacciones, facturas y monitores (issue 12)
+CREATE TABLE transacciones (
+    transaccion integer PRIMARY KEY,
+    fecha date NOT NULL,
+    tipodoc varchar(10) NOT NULL,
+    numero integer NOT NULL,
+    cliente varchar(20) NOT NULL,
+    vendedor varchar(20) NOT NULL,
+    total numeric(14,2) NOT NULL,
+    UNIQUE (fecha, tipodoc, numero)
+);
+CREATE TABLE transaccionlineas (
+    transaccion integer NOT NULL REFERENCES transacciones,
+    linea integer NOT NULL,
+    articulo varchar(20) NOT NULL,
+    cantidad numeric(14,2) NOT NULL,
+    importe numeric(14,2) NOT NULL,
+    PRIMARY KEY (transaccion, linea)
+);
+CREATE TABLE monitores (
+    codigo varchar(20) PRIMARY KEY,
+    nombre varchar(60) NOT NULL
+);
+CREATE TABLE monitorfilas (
+    monitor varchar(20) NOT NULL REFERENCES monitores,
+    fecha date NOT NULL,
+    tipodoc varchar(10) NOT NULL,
+    numero integer NOT NULL,
+    PRIMARY KEY (monitor, fecha, tipodoc, numero)
+);
+
+-- Usuarios, empresas y permisos (issue 3)
+-- Application users with their password, active flag and the database login they connect with.
+CREATE TABLE usuarios (
+    usuario varchar(50) PRIMARY KEY,
+    contrasena varchar(100) NOT NULL,
+    activo boolean NOT NULL DEFAULT true,
+    usuariobd varchar(50) NOT NULL,
+    contrasenabd varchar(100) NOT NULL
+);
+-- The companies: each is the name of an ODBC data source.
+CREATE TABLE empresas (
+    empresa varchar(50) PRIMARY KEY
+);
+CREATE TABLE usuariosempresas (
+    usuario varchar(50) NOT NULL,
+    empresa varchar(50) NOT NULL,
+    PRIMARY KEY (usuario, empresa)
+);
+-- What each user may do: entity and action as the operations name them (e.g. SaldoContable, Visualizacion).
+CREATE TABLE permisos (
+    usuario varchar(50) NOT NULL,
+    entidad varchar(50) NOT NULL,
+    accion varchar(50) NOT NULL,
+    PRIMARY KEY (usuario, entidad, accion)
+);
+CREATE TABLE sesiones (
+    idsesion serial PRIMARY KEY,
+    usuario varchar(50) NOT NULL,
+    descripcion varchar(100),
+    inicio timestamp NOT NULL,
+    fin timestamp,
+    descripcionfin varchar(100)
+);
+-- One row: the system company.
+CREATE TABLE empresasistema (
+    empresa varchar(50) PRIMARY KEY
+);
+
+-- Listas de precios (issue 8)
+-- Precio de un artículo en una lista y moneda, en la unidad dada, vigente desde fecha hasta la fila
+-- siguiente del mismo artículo, lista y moneda.
+CREATE TABLE precios (
+    lista text NOT NULL,
+    articulo text NOT NULL,
+    moneda text NOT NULL,
+    fecha date NOT NULL,
+    precio numeric(18,4) NOT NULL,
+    unidad text NOT NULL,
+    PRIMARY KEY (lista, articulo, moneda, fecha)
+);
+-- Precios de los proveedores, del mismo modo.
+CREATE TABLE preciosproveedores (
+    proveedor text NOT NULL,
+    articulo text NOT NULL,
+    moneda text NOT NULL,
+    fecha date NOT NULL,
+    precio numeric(18,4) NOT NULL,
+    unidad text NOT NULL,
+    PRIMARY KEY (proveedor, articulo, moneda, fecha)
+);
+-- Unidades de un artículo y su factor de conversión.
+CREATE TABLE unidadesarticulos (
+    articulo text NOT NULL,
+    unidad text NOT NULL,
+    factor numeric(18,6) NOT NULL,
+    PRIMARY KEY (articulo, unidad)
+);
+
 -- Saldos contables (issue 4)
 -- A balance is (credito - debito) * signo of the rubro: signo -1 for accounts that grow with debits.
 CREATE TABLE rubros (rubro varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1);
 CREATE TABLE codigos (codigo varchar(20) PRIMARY KEY, nombre varchar(100));
-CREATE TABLE grupos_codigos (grupo varchar(20), codigo varchar(20), PRIMARY KEY (grupo, codigo));
-CREATE TABLE vistas_roles (vista varchar(20), rol varchar(20), codigo varchar(20), PRIMARY KEY (vista, rol, codigo));
+CREATE TABLE gruposcodigos (grupo varchar(20), codigo varchar(20), PRIMARY KEY (grupo, codigo));
+CREATE TABLE vistasroles (vista varchar(20), rol varchar(20), codigo varchar(20), PRIMARY KEY (vista, rol, codigo));
 CREATE TABLE bases (base varchar(20) PRIMARY KEY, nombre varchar(100));
-CREATE TABLE bases_rubros (base varchar(20), rubro varchar(20), PRIMARY KEY (base, rubro));
+CREATE TABLE basesrubros (base varchar(20), rubro varchar(20), PRIMARY KEY (base, rubro));
 CREATE TABLE contabilidades (contabilidad varchar(20) PRIMARY KEY, nombre varchar(100), moneda int NOT NULL);
-CREATE TABLE movimientos_contables (numero serial PRIMARY KEY, asiento int NOT NULL, fecha date NOT NULL,
+CREATE TABLE movimientoscontables (numero serial PRIMARY KEY, asiento int NOT NULL, fecha date NOT NULL,
     rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL, contabilidad varchar(20) NOT NULL,
     debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0, concepto varchar(100));

@@ -10,7 +10,7 @@ namespace DotNet
 {
     /// <summary>
     /// Balances of a rubro (pBase) for a code, the codes of a group (pEsGrupo) or the codes that a
-    /// view gives to some roles, summed from movimientos_contables. An amount is one figure per
+    /// view gives to some roles, summed from movimientoscontables. An amount is one figure per
     /// contabilidad. Balances are (credits - debits) times the rubro's sign; credits and debits are
     /// plain sums. pAlDia true takes the dates as given; false widens them to whole months.
     /// pFechaUltimaCoincidenciaMascara receives the date of the last movement counted.
@@ -63,7 +63,7 @@ namespace DotNet
             FormulaCalculada lFormula = new FormulaCalculada();
             lFormula.Base = pBase;
             lFormula.Rubros = new List<RubrosSigno>();
-            OdbcCommand lCommand = new OdbcCommand("SELECT rubro, signo FROM rubros WHERE rubro IN (SELECT rubro FROM bases_rubros WHERE base = ?)"
+            OdbcCommand lCommand = new OdbcCommand("SELECT rubro, signo FROM rubros WHERE rubro IN (SELECT rubro FROM basesrubros WHERE base = ?)"
                 + " OR (rubro = ? AND NOT EXISTS (SELECT 1 FROM bases WHERE base = ?)) ORDER BY rubro", pConnection.OdbcConn);
             lCommand.Parameters.AddWithValue("", pBase);
             lCommand.Parameters.AddWithValue("", pBase);
@@ -127,7 +127,7 @@ namespace DotNet
             List<string> lCodigos = new List<string>();
             if (pEsGrupo)
             {
-                OdbcCommand lCommand = new OdbcCommand("SELECT codigo FROM grupos_codigos WHERE grupo = ? ORDER BY codigo", pConnection.OdbcConn);
+                OdbcCommand lCommand = new OdbcCommand("SELECT codigo FROM gruposcodigos WHERE grupo = ? ORDER BY codigo", pConnection.OdbcConn);
                 lCommand.Parameters.AddWithValue("", pCodigo);
                 using (OdbcDataReader lReader = lCommand.ExecuteReader())
                 {
@@ -272,15 +272,15 @@ namespace DotNet
         private OdbcCommand Movimientos(string pCampos, string pRubro, string pCodigo, bool pEsGrupo, string pVista, string pContabilidad, DateTime? pDesde, DateTime? pHasta, string pFin, ConnectionClass pConnection)
         {
             List<object> lValores = new List<object> { pRubro };
-            string lSql = "SELECT " + pCampos + " FROM movimientos_contables WHERE rubro = ?";
+            string lSql = "SELECT " + pCampos + " FROM movimientoscontables WHERE rubro = ?";
             if (!string.IsNullOrEmpty(pVista))
             {
-                lSql += " AND codigo IN (SELECT codigo FROM vistas_roles WHERE vista = ? AND rol = ANY (string_to_array(?, ',')))";
+                lSql += " AND codigo IN (SELECT codigo FROM vistasroles WHERE vista = ? AND rol = ANY (string_to_array(?, ',')))";
                 lValores.Add(pVista);
             }
             else if (pEsGrupo)
             {
-                lSql += " AND codigo IN (SELECT codigo FROM grupos_codigos WHERE grupo = ?)";
+                lSql += " AND codigo IN (SELECT codigo FROM gruposcodigos WHERE grupo = ?)";
             }
             else
             {
