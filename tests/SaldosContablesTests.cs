@@ -29,7 +29,9 @@ namespace PSIGTests
                 + "(1, '2024-01-10', '1101', 'C1', 'F', 100, 0, 'Venta 1'), (1, '2024-01-10', '1101', 'C1', 'G', 50, 0, 'Venta 1'),"
                 + "(2, '2024-01-20', '1101', 'C1', 'F', 0, 30, 'Cobro 1'), (3, '2024-02-05', '1101', 'C1', 'F', 200, 0, 'Venta 2'),"
                 + "(3, '2024-02-05', '1101', 'C1', 'F', 10, 0, 'Flete 2'), (4, '2024-02-25', '1101', 'C1', 'F', 0, 80, 'Cobro 2'),"
-                + "(5, '2024-02-10', '1101', 'C2', 'F', 40, 0, 'Venta 3'), (6, '2024-02-15', '2101', 'C1', 'F', 0, 70, 'Compra');");
+                + "(5, '2024-02-10', '1101', 'C2', 'F', 40, 0, 'Venta 3'), (6, '2024-02-15', '2101', 'C1', 'F', 0, 70, 'Compra');"
+                + "INSERT INTO usuarios VALUES ('ana', 'clave', true, 'psig', 'psig');"
+                + "INSERT INTO permisos VALUES ('ana', 'SaldoContable', 'Visualizacion');");
         }
 
         private static DateTime D(int pMes, int pDia)
@@ -52,11 +54,23 @@ namespace PSIGTests
         }
 
         [Fact]
+        public void OperacionesIPSIGWS_Auth()
+        {
+            ImplePSIGWS_Auth lAuth = new ImplePSIGWS_Auth();
+            Assert.Equal(280, lAuth.SaldoFinal(true, "1101", "C1", false, "F", D(2, 10), O, "ana", "clave").ResponseValue);
+            Assert.Equal(280, lAuth.SaldoInicial(true, "1101", "C1", false, "F", D(2, 20), O, "ana", "clave").ResponseValue);
+            Assert.Equal(30, lAuth.Creditos(true, "1101", "C1", false, "F", D(1, 15), D(2, 20), O, "ana", "clave").ResponseValue);
+            Assert.Equal(210, lAuth.Debitos(true, "1101", "C1", false, "F", D(1, 15), D(2, 20), O, "ana", "clave").ResponseValue);
+            Assert.Equal(180, lAuth.EvolucionSaldo(true, "1101", "C1", false, "F", D(1, 15), D(2, 20), O, "ana", "clave").ResponseValue);
+            Assert.Equal(200, lAuth.PSIGContable("SF", "1101", "C1", false, "F", D(1, 1), D(2, 10), O, "ana", "clave").ResponseValue);
+            // View V1, roles A and B: February's evolution of C1 (+130) and C2 (+40).
+            Assert.Equal(170, lAuth.PSIGSaldos("ES", "1101", "V", "V1", "A,B", "F", D(2, 1), D(2, 29), O, "ana", "clave").ResponseValue);
+        }
+
+        [Fact]
         public void PSIGSaldosPorVistaYRoles()
         {
             ImplePSIGWS lWS = new ImplePSIGWS();
-            // Evolution of February: C1 +130 and C2 +40, through the sign of the rubro.
-            Assert.Equal(170, lWS.PSIGSaldos("ES", "1101", "V", "V1", "A,B", "F", D(2, 1), D(2, 29), O, "psig", "psig").ResponseValue);
             Assert.Equal(200, lWS.PSIGSaldos("SF", "1101", "V", "V1", "A", "F", D(2, 1), D(2, 29), O, "psig", "psig").ResponseValue);
             Assert.Equal(70, lWS.PSIGSaldos("SI", "1101", "V", "V1", "A", "F", D(2, 20), D(2, 29), O, "psig", "psig").ResponseValue);
         }
