@@ -5,6 +5,7 @@ namespace ClasesContract
 {
     public class ArticuloPartida
     {
+        public string Articulo { get; set; }
         public List<PartidaSaldo> Partidas { get; set; }
     }
 }

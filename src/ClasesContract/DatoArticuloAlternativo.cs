@@ -3,5 +3,6 @@ namespace ClasesContract
     public class DatoArticuloAlternativo
     {
         public string Articulo { get; set; }
+        public string Alternativo { get; set; }
     }
 }

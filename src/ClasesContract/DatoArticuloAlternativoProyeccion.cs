@@ -2,5 +2,7 @@ namespace ClasesContract
 {
     public class DatoArticuloAlternativoProyeccion
     {
+        public bool Articulo { get; set; }
+        public bool Alternativo { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Odbc;
 using PSIGContracts;
 using ClasesContract;
 using PSIGContractsNull;
@@ -72,13 +73,47 @@ namespace DotNet
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// Los largos de las partes familia, grupo y subgrupo del código de familia de los artículos.
+        /// </summary>
         public FamiliaGrupoSubGrupo ObtenerLargoFamiliaGrupoSubGrupo(ConnectionClass pConnection, bool pEsLocal)
         {
-            throw new NotImplementedException();
+            using (OdbcDataReader lLector = new OdbcCommand("SELECT familia, grupo, subgrupo FROM largosfamilia", pConnection.OdbcConn).ExecuteReader())
+            {
+                if (!lLector.Read())
+                {
+                    throw new Exception("No están definidos los largos de familia, grupo y subgrupo.");
+                }
+                return new FamiliaGrupoSubGrupo { Familia = lLector.GetInt32(0), Grupo = lLector.GetInt32(1), SubGrupo = lLector.GetInt32(2) };
+            }
         }
+        /// <summary>
+        /// Los artículos del ejemplo: Articulo igual, Familia como patrón LIKE; un campo null no filtra.
+        /// </summary>
         public List<DatoArticuloNull> GetArticulosNull(DatoArticuloNull pArticulo, DatoArticuloNullProyeccion pProyeccion, ConnectionClass pConnection, bool pEsLocal)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
+            string lSql = "SELECT articulo, familia FROM articulos WHERE 1 = 1";
+            if (pArticulo.Articulo != null)
+            {
+                lSql += " AND articulo = ?";
+                lComando.Parameters.AddWithValue("", pArticulo.Articulo);
+            }
+            if (pArticulo.Familia != null)
+            {
+                lSql += " AND familia LIKE ?";
+                lComando.Parameters.AddWithValue("", pArticulo.Familia);
+            }
+            lComando.CommandText = lSql + " ORDER BY articulo";
+            List<DatoArticuloNull> lArticulos = new List<DatoArticuloNull>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    lArticulos.Add(new DatoArticuloNull { Articulo = lLector.GetString(0), Familia = lLector.GetValue(1) as string });
+                }
+            }
+            return lArticulos;
         }
         public List<DatoArticulo> GetArticulos(DatoArticulo pArticulo, DatoArticuloProyeccion pProyeccion, ConnectionClass pConnection)
         {
@@ -98,7 +133,17 @@ namespace DotNet
         }
         public List<DatoArticuloAlternativo> GetArticuloAlternativo(string pCodigoBarra, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("SELECT articulo, alternativo FROM articulosalternativos WHERE alternativo = ? ORDER BY articulo", pConnection.OdbcConn);
+            lComando.Parameters.AddWithValue("", pCodigoBarra);
+            List<DatoArticuloAlternativo> lArticulos = new List<DatoArticuloAlternativo>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    lArticulos.Add(new DatoArticuloAlternativo { Articulo = lLector.GetString(0), Alternativo = lLector.GetString(1) });
+                }
+            }
+            return lArticulos;
         }
         public List<DatoCodigo> GetCodigos(DatoCodigo pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
         {

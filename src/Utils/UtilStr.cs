@@ -14,9 +14,20 @@ namespace Utils
             }
             return lMensajes;
         }
+        /// <summary>
+        /// Los depósitos de un texto separados por comas ("D1, D2"); un texto vacío da la lista vacía.
+        /// </summary>
         public static CollectionDepositos CrearListaDepositos(string pDepositos)
         {
-            throw new NotImplementedException();
+            CollectionDepositos lDepositos = new CollectionDepositos();
+            foreach (string lDeposito in (pDepositos ?? "").Split(','))
+            {
+                if (lDeposito.Trim() != "")
+                {
+                    lDepositos.Add(lDeposito.Trim());
+                }
+            }
+            return lDepositos;
         }
     }
 }
