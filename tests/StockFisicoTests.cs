@@ -20,6 +20,7 @@ namespace PSIGTests
         private static readonly DateTime Ene01 = new DateTime(2024, 1, 1), Ene15 = new DateTime(2024, 1, 15), Ene31 = new DateTime(2024, 1, 31);
         private static readonly DateTime Feb01 = new DateTime(2024, 2, 1), Feb05 = new DateTime(2024, 2, 5), Feb29 = new DateTime(2024, 2, 29);
         private readonly ImplePSIGWS mWS = new ImplePSIGWS();
+        private readonly ImplePSIGWS_Auth mAuth = new ImplePSIGWS_Auth();
         private readonly PSIGImplementation mPSIG = new PSIGImplementation();
 
         public StockFisicoTests()
@@ -36,7 +37,9 @@ namespace PSIGTests
                 + "('2024-02-10', 'DEP', 'A1', 'D2', 'P2', 0, 1), ('2024-01-08', 'DEP', 'A2', 'D1', '', 7, 0), "
                 + "('2024-01-08', 'DEP', 'B1', 'D1', '', 100, 0), ('2024-01-05', 'GEN', 'A1', '', '', 20, 0), "
                 + "('2024-02-01', 'GEN', 'A1', '', '', 0, 2); "
-                + "INSERT INTO cierresstock VALUES ('DEP', 'D1', '2024-01-31'), ('DEP', 'D2', '2023-12-31');");
+                + "INSERT INTO cierresstock VALUES ('DEP', 'D1', '2024-01-31'), ('DEP', 'D2', '2023-12-31'); "
+                + "INSERT INTO usuarios VALUES ('ana', 'clave', true, 'psig', 'psig'); INSERT INTO empresas VALUES ('psig_test'); "
+                + "INSERT INTO usuariosempresas VALUES ('ana', 'psig_test'); INSERT INTO permisos VALUES ('ana', 'Saldostock', 'Visualizacion');");
         }
 
         private static double V(ResponseDouble pRespuesta)
@@ -155,6 +158,32 @@ namespace PSIGTests
             Assert.Equal(22, V(mWS.PSIGStock("SF", "F", false, "DEP", "0101", "", "CTF", Ene01, Feb05, O, U, U)));
             Assert.Equal(23, V(mWS.PSIGStock("SFD", "F", false, "DEP", "0101", "", "CTF", Ene01, Feb05, O, U, U)));
             Assert.Equal(100, V(mWS.PSIGStock("SFD", "F", true, "DEP", "02", "", "CTF", Ene01, Feb05, O, U, U)));
+        }
+
+        [Fact]
+        public void PorUsuarioDeAplicacion()
+        {
+            const string A = "ana", C = "clave";
+            Assert.Equal(10, V(mAuth.SaldoInicialStockFisico(true, "DEP", "A1", "D1", "CT", Ene15, O, A, C)));
+            Assert.Equal(11, V(mAuth.SaldoFinalStockFisico(true, "DEP", "A1", "D1", "CT", Feb29, O, A, C)));
+            Assert.Equal(15, V(mAuth.SaldoFinalStockFisicoResumido(true, "DEP", "A1", "CT", Feb29, O, A, C)));
+            Assert.Equal(19, V(mAuth.EntradasStockFisico(true, "DEP", "A1", "", "CT", Ene01, Feb29, O, A, C)));
+            Assert.Equal(15, V(mAuth.EntradasStockFisicoResumido(true, "DEP", "A1", "CT", Ene01, Ene31, O, A, C)));
+            Assert.Equal(4, V(mAuth.SalidasStockFisico(true, "DEP", "A1", "", "CT", Ene01, Feb29, O, A, C)));
+            Assert.Equal(1, V(mAuth.SalidasStockFisicoResumido(true, "DEP", "A1", "CT", Feb01, Feb29, O, A, C)));
+            Assert.Equal(4, V(mAuth.EvolucionStockFisico(true, "DEP", "A1", "D2", "CT", Ene01, Feb29, O, A, C)));
+            Assert.Equal(12, V(mAuth.EvolucionStockFisicoResumido(true, "DEP", "A1", "CT", Ene01, Ene31, O, A, C)));
+            Assert.Equal(4, V(mAuth.SaldoFinalStockFisicoPartidas("DEP", "A1", "D1", "CT", "P2", Feb29, O, A, C)));
+            Assert.Equal("P2=4 Lote 2 2025-12-31", T(mAuth.SaldosStockFisicoPartidas("DEP", "A1", "D2", Feb29, O, A, C).ResponseValue));
+            Assert.Equal("D1=7@0115", T(mAuth.DepositosSaldos_EstadoArticuloPartida("DEP", "A1", "P1", Feb29, O, A, C).ResponseValue));
+            Assert.Equal("D1=11@0203 D2=4@0210", T(mAuth.DepositosSaldos_EstadoArticuloFecha("DEP", "A1", Feb29, O, A, C).ResponseValue));
+            Assert.Equal("/A1=18", T(mAuth.DepositosArticulosSaldos_EstadoFecha("GEN", Feb29, O, A, C).ResponseValue));
+            Assert.Equal("=18@0201 D1=11@0203 D2=4@0210", T(mAuth.DepositosSaldos_SumaEstadosArticuloFecha("DEP+GEN", "A1", Feb29, O, A, C).ResponseValue));
+            Assert.Equal(new DateTime(2024, 2, 10), mAuth.PSIGFUltStockFisMov("DEP", "D2", O, A, C).ResponseValue);
+            Assert.Equal(new DateTime(2023, 12, 31), mAuth.PSIGFUltStockFisMes("DEP", "D2", O, A, C).ResponseValue);
+            Assert.Equal(3, V(mAuth.PSIGStockFisico("SAL", "DEP", "A1", "D1", "CT", Ene01, Feb05, O, A, C)));
+            Assert.Equal(12, V(mAuth.PSIGStockFisicoResumido("SF", "DEP", "A1", "CT", Ene01, Ene15, O, A, C)));
+            Assert.Equal(22, V(mAuth.PSIGStock("SFD", "F", true, "DEP", "01", "", "CTF", Ene01, Feb29, O, A, C)));
         }
 
         [Fact]
