@@ -169,7 +169,7 @@ CREATE TABLE unidadesarticulos (
 
 -- Saldos contables (issue 4)
 -- A balance is (credito - debito) * signo of the rubro: signo -1 for accounts that grow with debits.
-CREATE TABLE rubros (rubro varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1);
+CREATE TABLE rubros (rubro varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1, moneda int);
 CREATE TABLE codigos (codigo varchar(20) PRIMARY KEY, nombre varchar(100));
 CREATE TABLE gruposcodigos (grupo varchar(20), codigo varchar(20), PRIMARY KEY (grupo, codigo));
 CREATE TABLE vistasroles (vista varchar(20), rol varchar(20), codigo varchar(20), PRIMARY KEY (vista, rol, codigo));
@@ -179,3 +179,20 @@ CREATE TABLE contabilidades (contabilidad varchar(20) PRIMARY KEY, nombre varcha
 CREATE TABLE movimientoscontables (numero serial PRIMARY KEY, asiento int NOT NULL, fecha date NOT NULL,
     rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL, contabilidad varchar(20) NOT NULL,
     debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0, concepto varchar(100));
+
+-- Documentos, pagos, acciones automáticas y archivos (issue 13)
+-- A document of an account (rubro) and code; cancelado: paid off. A payment's amount goes to
+-- documents in pagosdocumentos; what it does not assign is on account.
+CREATE TABLE documentos (documento bigint PRIMARY KEY, rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL,
+    fecha date NOT NULL, vencimiento date NOT NULL, moneda int NOT NULL, importe numeric(18,2) NOT NULL,
+    cancelado boolean NOT NULL DEFAULT false);
+CREATE TABLE pagos (pago bigint PRIMARY KEY, rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL,
+    fecha date NOT NULL, moneda int NOT NULL, importe numeric(18,2) NOT NULL);
+CREATE TABLE pagosdocumentos (pago bigint, documento bigint, importe numeric(18,2) NOT NULL, PRIMARY KEY (pago, documento));
+-- An automatic action of a transaction (transacciones.transaccion) and its variables.
+CREATE TABLE accionesauto (accion int PRIMARY KEY, nombre varchar(60) NOT NULL, transaccion int NOT NULL);
+CREATE TABLE accionesautovariables (accion int, variable varchar(60), valor varchar(200), PRIMARY KEY (accion, variable));
+-- Files attached to a transaction (imagen: an image) and images of a journal entry (asiento).
+CREATE TABLE archivostransacciones (transaccion int, nombre varchar(200), imagen boolean NOT NULL DEFAULT false,
+    contenido bytea NOT NULL, PRIMARY KEY (transaccion, nombre));
+CREATE TABLE imagenesasientos (asiento int, nombre varchar(200), contenido bytea NOT NULL, PRIMARY KEY (asiento, nombre));

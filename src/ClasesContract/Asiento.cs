@@ -2,5 +2,6 @@ namespace ClasesContract
 {
     public class Asiento
     {
+        public int Numero { get; set; }
     }
 }
