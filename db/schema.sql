@@ -5,7 +5,8 @@
 CREATE TABLE estados (
     estado varchar(10) PRIMARY KEY,
     nombre varchar(60),
-    abiertopordeposito boolean NOT NULL DEFAULT false
+    abiertopordeposito boolean NOT NULL DEFAULT false,
+    valoradopordeposito boolean NOT NULL DEFAULT false
 );
 CREATE TABLE largosfamilia (
     familia integer NOT NULL,
@@ -48,6 +49,16 @@ CREATE TABLE cierresstock (
     deposito varchar(10) DEFAULT '',
     fecha date,
     PRIMARY KEY (estado, deposito, fecha)
+);
+
+-- Stock valorado (issue 6)
+-- El valor de la entrada o la salida de un movimiento de movimientosstock en una contabilidad.
+CREATE TABLE valoresstock (
+    movimiento integer NOT NULL,
+    contabilidad varchar(20) NOT NULL,
+    entrada numeric(18,4) NOT NULL DEFAULT 0,
+    salida numeric(18,4) NOT NULL DEFAULT 0,
+    PRIMARY KEY (movimiento, contabilidad)
 );
 
 -- Numeradores y boletas (issue 14)

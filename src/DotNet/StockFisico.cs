@@ -163,7 +163,7 @@ namespace DotNet
             object lFecha = Comando(pConsulta, null, pConnection, pEstado, "", new[] { pDeposito }, "", null, null).ExecuteScalar();
             return lFecha == null || lFecha == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(lFecha);
         }
-        private static string Cantidad(int pTipo)
+        internal static string Cantidad(int pTipo)
         {
             switch (pTipo)
             {
@@ -182,11 +182,11 @@ namespace DotNet
         {
             return pCampos.Contains(pCampo) ? pValor : "";
         }
-        private static DateTime? Desde(bool pAlDia, DateTime? pDesde)
+        internal static DateTime? Desde(bool pAlDia, DateTime? pDesde)
         {
             return pAlDia || !pDesde.HasValue ? pDesde : new DateTime(pDesde.Value.Year, pDesde.Value.Month, 1);
         }
-        private static DateTime? Hasta(bool pAlDia, DateTime? pHasta)
+        internal static DateTime? Hasta(bool pAlDia, DateTime? pHasta)
         {
             return pAlDia || !pHasta.HasValue ? pHasta : new DateTime(pHasta.Value.Year, pHasta.Value.Month, 1).AddMonths(1).AddDays(-1);
         }
@@ -213,7 +213,7 @@ namespace DotNet
             lComando.CommandText = pAgrupar == null ? lSql : lSql + " GROUP BY " + pAgrupar + " ORDER BY " + pAgrupar;
             return lComando;
         }
-        private static OdbcCommand Comando(string pConsulta, string pAgrupar, ConnectionClass pConnection, string pEstado, string pArticulo,
+        internal static OdbcCommand Comando(string pConsulta, string pAgrupar, ConnectionClass pConnection, string pEstado, string pArticulo,
             IEnumerable<string> pDepositos, string pPartida, DateTime? pDesde, DateTime? pHasta)
         {
             return Comando(pConsulta, pAgrupar, pConnection, pEstado, new[] { pArticulo }, pDepositos, new[] { pPartida }, pDesde, pHasta);
