@@ -179,3 +179,13 @@ CREATE TABLE contabilidades (contabilidad varchar(20) PRIMARY KEY, nombre varcha
 CREATE TABLE movimientoscontables (numero serial PRIMARY KEY, asiento int NOT NULL, fecha date NOT NULL,
     rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL, contabilidad varchar(20) NOT NULL,
     debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0, concepto varchar(100));
+
+-- Estadísticas (issue 7)
+-- An analysis: its attributes (DatoEstadistica reads any column by name) and its signo: a balance is
+-- (credito - debito) * signo, as for rubros.
+CREATE TABLE estadisticas (estadistica varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1);
+-- Its dated figures per contabilidad, each under up to four parameter values ('' for none).
+CREATE TABLE movimientosestadisticas (numero serial PRIMARY KEY, estadistica varchar(20) NOT NULL, fecha date NOT NULL,
+    parametro1 varchar(20) NOT NULL DEFAULT '', parametro2 varchar(20) NOT NULL DEFAULT '',
+    parametro3 varchar(20) NOT NULL DEFAULT '', parametro4 varchar(20) NOT NULL DEFAULT '',
+    contabilidad varchar(20) NOT NULL, debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0);

@@ -42,9 +42,28 @@ namespace DotNet
         {
             throw new NotImplementedException();
         }
+        /// <summary>
+        /// El atributo pAtributo (el nombre de una columna de estadisticas, p. ej. nombre) de la estadística.
+        /// </summary>
         public ResponseDatoEntidad DatoEstadistica(string pEstadistica, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("SELECT * FROM estadisticas WHERE estadistica = ?", pConnection.OdbcConn);
+            lComando.Parameters.AddWithValue("", pEstadistica);
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                if (!lLector.Read())
+                {
+                    throw new Exception("No existe la estadística: " + pEstadistica);
+                }
+                for (int lColumna = 0; lColumna < lLector.FieldCount; lColumna++)
+                {
+                    if (string.Equals(lLector.GetName(lColumna), pAtributo, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return new ResponseDatoEntidad { ResponseValue = Convert.ToString(lLector.GetValue(lColumna)) };
+                    }
+                }
+            }
+            throw new Exception("No existe el atributo: " + pAtributo);
         }
         public ResponseDatoEntidad DatoFamilia(string pFamilia, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {

@@ -155,9 +155,67 @@ namespace DotNet
             }
             return lPosicion;
         }
+        /// <summary>
+        /// The figures of analysis pAnalisis from the month of pDesde to the month of pHasta (an
+        /// analysis goes by whole months), with its signo as second figure: balances are (credits -
+        /// debits) * signo, credits and debits plain sums. Character i of pOrdenMascara ("1234" when
+        /// empty) names the parameter (1 to 4) that position i of a row must equal; an empty
+        /// parameter, or another character, leaves that position free.
+        /// </summary>
         public Tuple<SaldosContablesImportes, double> GetEvolucionEstadistica(string pAnalisis, string pContabilidad, string pOrdenMascara, string pParametro1, string pParametro2, string pParametro3, string pParametro4, DateTime pDesde, DateTime pHasta, ConnectionClass pConnection, out DateTime pFechaUltimaCoincidenciaMascara, DatosLlamada pDatosLlamada, bool pSoyEvolucion)
         {
-            throw new NotImplementedException();
+            OdbcCommand lCommand = new OdbcCommand("SELECT signo FROM estadisticas WHERE estadistica = ?", pConnection.OdbcConn);
+            lCommand.Parameters.AddWithValue("", pAnalisis);
+            object lSigno = lCommand.ExecuteScalar();
+            if (lSigno == null)
+            {
+                throw new Exception("No existe la estadística: " + pAnalisis);
+            }
+            int lSignoEstadistica = Convert.ToInt32(lSigno);
+            DateTime lInicio = Inicio(false, pDesde);
+            lCommand = new OdbcCommand("", pConnection.OdbcConn);
+            lCommand.Parameters.AddWithValue("", lInicio);
+            lCommand.Parameters.AddWithValue("", lInicio);
+            lCommand.Parameters.AddWithValue("", lInicio);
+            lCommand.Parameters.AddWithValue("", pAnalisis);
+            lCommand.Parameters.AddWithValue("", Fin(false, pHasta));
+            string lSql = "SELECT contabilidad, SUM(CASE WHEN fecha < ? THEN credito - debito ELSE 0 END), SUM(CASE WHEN fecha >= ? THEN debito ELSE 0 END),"
+                + " SUM(CASE WHEN fecha >= ? THEN credito ELSE 0 END), MAX(fecha) FROM movimientosestadisticas WHERE estadistica = ? AND fecha <= ?";
+            string[] lParametros = { pParametro1, pParametro2, pParametro3, pParametro4 };
+            string lMascara = string.IsNullOrEmpty(pOrdenMascara) ? "1234" : pOrdenMascara;
+            for (int lPosicion = 0; lPosicion < Math.Min(lMascara.Length, 4); lPosicion++)
+            {
+                int lParametro = lMascara[lPosicion] - '1';
+                if (lParametro >= 0 && lParametro < 4 && !string.IsNullOrEmpty(lParametros[lParametro]))
+                {
+                    lSql += " AND parametro" + (lPosicion + 1) + " = ?";
+                    lCommand.Parameters.AddWithValue("", lParametros[lParametro]);
+                }
+            }
+            lCommand.CommandText = lSql + " GROUP BY contabilidad";
+            SaldosContablesImportes lImportes = new SaldosContablesImportes();
+            lImportes.SaldoInicial = new Dictionary<string, double>();
+            lImportes.Debitos = new Dictionary<string, double>();
+            lImportes.Creditos = new Dictionary<string, double>();
+            lImportes.SaldoFinal = new Dictionary<string, double>();
+            pFechaUltimaCoincidenciaMascara = DateTime.MinValue;
+            using (OdbcDataReader lReader = lCommand.ExecuteReader())
+            {
+                while (lReader.Read())
+                {
+                    string lContabilidad = lReader.GetString(0);
+                    double lAnterior = Convert.ToDouble(lReader[1]);
+                    lImportes.Debitos.Add(lContabilidad, Convert.ToDouble(lReader[2]));
+                    lImportes.Creditos.Add(lContabilidad, Convert.ToDouble(lReader[3]));
+                    lImportes.SaldoInicial.Add(lContabilidad, lAnterior * lSignoEstadistica);
+                    lImportes.SaldoFinal.Add(lContabilidad, (lAnterior + lImportes.Creditos[lContabilidad] - lImportes.Debitos[lContabilidad]) * lSignoEstadistica);
+                    if (lReader.GetDateTime(4) > pFechaUltimaCoincidenciaMascara)
+                    {
+                        pFechaUltimaCoincidenciaMascara = lReader.GetDateTime(4);
+                    }
+                }
+            }
+            return Tuple.Create(lImportes, (double)lSignoEstadistica);
         }
         /// <summary>
         /// All the figures of rubro pRubrosSigno.Rubro over the range; with pCodVista, for the codes
