@@ -207,3 +207,13 @@ CREATE TABLE accionesautovariables (accion int, variable varchar(60), valor varc
 CREATE TABLE archivostransacciones (transaccion int, nombre varchar(200), imagen boolean NOT NULL DEFAULT false,
     contenido bytea NOT NULL, PRIMARY KEY (transaccion, nombre));
 CREATE TABLE imagenesasientos (asiento int, nombre varchar(200), contenido bytea NOT NULL, PRIMARY KEY (asiento, nombre));
+
+-- Estadísticas (issue 7)
+-- An analysis: its attributes (DatoEstadistica reads any column by name) and its signo: a balance is
+-- (credito - debito) * signo, as for rubros.
+CREATE TABLE estadisticas (estadistica varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1);
+-- Its dated figures per contabilidad, each under up to four parameter values ('' for none).
+CREATE TABLE movimientosestadisticas (numero serial PRIMARY KEY, estadistica varchar(20) NOT NULL, fecha date NOT NULL,
+    parametro1 varchar(20) NOT NULL DEFAULT '', parametro2 varchar(20) NOT NULL DEFAULT '',
+    parametro3 varchar(20) NOT NULL DEFAULT '', parametro4 varchar(20) NOT NULL DEFAULT '',
+    contabilidad varchar(20) NOT NULL, debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0);
