@@ -36,14 +36,20 @@ namespace ConnectionUtils
         public ConnectionClass GetConnectionFromConnectionManager(string pEmpresa, string pUsuario, string pPassword, object pContextEmpresa, TipoBD pTipoBD,
             string pConnectionStringSistema, object pContextSistema, bool pEsLocal, bool pReintento)
         {
+            string lConnectionString;
             if (pTipoBD == TipoBD.BDSeven)
             {
-                throw new NotImplementedException();
+                // The in-process environment names its database by a whole connection string (its
+                // ConnectionStringSistema), login included; pUsuario is its application user.
+                lConnectionString = pEmpresa;
             }
-            string lConnectionString = "DSN=" + pEmpresa + ";";
-            if (!string.IsNullOrEmpty(pUsuario))
+            else
             {
-                lConnectionString += "UID=" + pUsuario + ";PWD=" + pPassword + ";";
+                lConnectionString = "DSN=" + pEmpresa + ";";
+                if (!string.IsNullOrEmpty(pUsuario))
+                {
+                    lConnectionString += "UID=" + pUsuario + ";PWD=" + pPassword + ";";
+                }
             }
             lock (mAbiertas)
             {

@@ -10,6 +10,7 @@ namespace DotNet
     {
         private static readonly Dictionary<TipoBD, ComponenteValidacion> gInstancias = new Dictionary<TipoBD, ComponenteValidacion>();
         private readonly TipoBD mTipoBD;
+        private object mIdSesion;
 
         private ComponenteValidacion(TipoBD pTipoBD)
         {
@@ -31,7 +32,7 @@ namespace DotNet
         }
         public void SetIdSesion(object pIdSesion)
         {
-            throw new NotImplementedException();
+            mIdSesion = pIdSesion;
         }
         public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pEntidad, string pAccion, TipoBD pTipoBD, string pConnectionStringSistema, object pNotificacion, string pTerminal, object pContextSistema)
         {
@@ -40,8 +41,9 @@ namespace DotNet
                 // The caller's login is a database login: what it may read is up to the database's own grants.
                 return true;
             }
-            // An application user: valid login (password, active) and the permission for this entity and action.
-            return DatosSistema.Rechazo(pDatosLlamada, pTipoBD) == null
+            // An application user: valid login (password, active) and the permission for this entity and action,
+            // in the system database (for BDSeven, the environment's pConnectionStringSistema).
+            return DatosSistema.Rechazo(pDatosLlamada, pTipoBD, pConnectionStringSistema) == null
                 && new DatosSistema(pTipoBD).ValidarPermisoAccionSistema(pDatosLlamada, pEntidad, pAccion, pTipoBD, pConnectionStringSistema, pNotificacion, pTerminal, pContextSistema);
         }
         public string GetUsuarioBaseDeDatos(DatosLlamada pDatosLlamada)

@@ -68,14 +68,14 @@ namespace DotNet
             Ejecutar(pTipoBD, "INSERT INTO sesiones (usuario, descripcion, inicio) VALUES (?, ?, CURRENT_TIMESTAMP)", pDatosLlamada.Usuario, pDescripcion);
             return lRetorno;
         }
-        public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pControlador, string pAccion, TipoBD pTipoBD, string p5, object p6, string p7, object p8)
+        public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pControlador, string pAccion, TipoBD pTipoBD, string pConnectionStringSistema, object p6, string p7, object p8)
         {
             if (!pDatosLlamada.LogIn)
             {
                 // A database login holds no application permissions: what it may read is up to the database's own grants.
                 return true;
             }
-            return Consultar(pTipoBD, "SELECT p.usuario FROM permisos p JOIN usuarios u ON u.usuario = p.usuario WHERE p.usuario = ? AND p.entidad = ? AND p.accion = ? AND u.activo",
+            return ConsultarSistema(pTipoBD, pConnectionStringSistema, "SELECT p.usuario FROM permisos p JOIN usuarios u ON u.usuario = p.usuario WHERE p.usuario = ? AND p.entidad = ? AND p.accion = ? AND u.activo",
                 pDatosLlamada.Usuario, pControlador, pAccion).Rows.Count > 0;
         }
         public bool LogOut(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string pDescripcion)
@@ -96,14 +96,15 @@ namespace DotNet
         /// <summary>
         /// Why the caller's login is refused, or null when it is valid: an application user must
         /// exist with that password and be active; a database login must open the system database.
+        /// pConnectionStringSistema: the system database of a BDSeven environment.
         /// </summary>
-        internal static string Rechazo(DatosLlamada pDatosLlamada, TipoBD pTipoBD)
+        internal static string Rechazo(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string pConnectionStringSistema = "")
         {
             if (!pDatosLlamada.LogIn)
             {
                 return RechazoBaseDeDatos(ConfigurationManager.AppSettings["Conection"], pDatosLlamada);
             }
-            DataTable lUsuario = Consultar(pTipoBD, "SELECT contrasena, activo::int FROM usuarios WHERE usuario = ?", pDatosLlamada.Usuario);
+            DataTable lUsuario = ConsultarSistema(pTipoBD, pConnectionStringSistema, "SELECT contrasena, activo::int FROM usuarios WHERE usuario = ?", pDatosLlamada.Usuario);
             if (lUsuario.Rows.Count == 0 || (string)lUsuario.Rows[0][0] != pDatosLlamada.Password)
             {
                 return "Usuario o contraseña incorrectos";
@@ -142,8 +143,12 @@ namespace DotNet
         }
         internal static DataTable Consultar(TipoBD pTipoBD, string pSql, params object[] pValores)
         {
+            return ConsultarSistema(pTipoBD, "", pSql, pValores);
+        }
+        private static DataTable ConsultarSistema(TipoBD pTipoBD, string pConnectionStringSistema, string pSql, params object[] pValores)
+        {
             DataTable lTabla = new DataTable();
-            using (OdbcCommand lComando = Comando(pTipoBD, pSql, pValores))
+            using (OdbcCommand lComando = Comando(pTipoBD, pConnectionStringSistema, pSql, pValores))
             using (lComando.Connection)
             {
                 new OdbcDataAdapter(lComando).Fill(lTabla);
@@ -152,20 +157,16 @@ namespace DotNet
         }
         private static int Ejecutar(TipoBD pTipoBD, string pSql, params object[] pValores)
         {
-            using (OdbcCommand lComando = Comando(pTipoBD, pSql, pValores))
+            using (OdbcCommand lComando = Comando(pTipoBD, "", pSql, pValores))
             using (lComando.Connection)
             {
                 return lComando.ExecuteNonQuery();
             }
         }
-        private static OdbcCommand Comando(TipoBD pTipoBD, string pSql, object[] pValores)
+        private static OdbcCommand Comando(TipoBD pTipoBD, string pConnectionStringSistema, string pSql, object[] pValores)
         {
-            if (pTipoBD == TipoBD.BDSeven)
-            {
-                // The in-process environment (AmbienteDeEjecucion) reaches its system database through its own context.
-                throw new NotImplementedException();
-            }
-            OdbcCommand lComando = new OdbcCommand(pSql, new OdbcConnection(ConfigurationManager.AppSettings["Conection"]));
+            // BDSeven: the in-process environment's own system database (AmbienteDeEjecucion.ConnectionStringSistema).
+            OdbcCommand lComando = new OdbcCommand(pSql, new OdbcConnection(pTipoBD == TipoBD.BDSeven ? pConnectionStringSistema : ConfigurationManager.AppSettings["Conection"]));
             foreach (object lValor in pValores)
             {
                 lComando.Parameters.AddWithValue("", lValor ?? DBNull.Value);

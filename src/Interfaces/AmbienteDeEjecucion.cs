@@ -3,8 +3,16 @@ using ConnectionUtils;
 
 namespace Interfaces
 {
+    /// <summary>
+    /// The in-process caller's environment: its user (UsuarioPsig, an application user of the system
+    /// database), its company and ConnectionStringSistema, the ODBC connection string of the
+    /// database the short overloads of PSIGOperaciones check the user in and read from.
+    /// </summary>
     public class AmbienteDeEjecucion
     {
+        public AmbienteDeEjecucion()
+        {
+        }
         public AmbienteDeEjecucion(DatosLlamada pDatosLlamada, ConnectionClass pConnection)
         {
             DatosLlamada = pDatosLlamada;
