@@ -179,3 +179,12 @@ CREATE TABLE contabilidades (contabilidad varchar(20) PRIMARY KEY, nombre varcha
 CREATE TABLE movimientoscontables (numero serial PRIMARY KEY, asiento int NOT NULL, fecha date NOT NULL,
     rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL, contabilidad varchar(20) NOT NULL,
     debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0, concepto varchar(100));
+
+-- Paginación de entidades (issue 11)
+-- Los contratos de cada cliente (entidad ClieContrato); las cuentas (Rubro) son la tabla rubros.
+CREATE TABLE clientescontratos (
+    cliente varchar(20) NOT NULL,
+    contrato varchar(20) NOT NULL,
+    descripcion varchar(100),
+    PRIMARY KEY (cliente, contrato)
+);

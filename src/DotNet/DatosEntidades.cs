@@ -14,17 +14,48 @@ namespace DotNet
         public DatosEntidades(TipoBD pTipoBD)
         {
         }
+        /// <summary>
+        /// The fields of an entity that a page may be filtered on.
+        /// </summary>
         public List<string> GetFiltrosEntidad(EntidadPaginar pEntidad)
         {
-            throw new NotImplementedException();
+            switch (pEntidad)
+            {
+                case EntidadPaginar.Rubro:
+                    return new List<string> { "rubro", "nombre", "signo" };
+                case EntidadPaginar.ClieContrato:
+                    return new List<string> { "cliente", "contrato" };
+            }
+            throw new Exception("Entidad desconocida: " + pEntidad);
         }
+        /// <summary>
+        /// The fields of an entity that a page may hold: the columns of its table, in their order.
+        /// </summary>
         public List<string> GetDatosObtener(EntidadPaginar pEntidad, ConnectionClass pConnection, string pOrigen, bool pEsLocal)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("SELECT column_name FROM information_schema.columns"
+                + " WHERE table_schema = current_schema() AND table_name = ? ORDER BY ordinal_position", pConnection.OdbcConn);
+            lComando.Parameters.AddWithValue("", new Paginacion().GetPagingEntity(pEntidad, pConnection, "", pOrigen, pEsLocal).Tabla);
+            List<string> lCampos = new List<string>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    lCampos.Add(lLector.GetString(0));
+                }
+            }
+            return lCampos;
         }
         public EntidadPaginar GetEntidadPaginarFromString(string pEntidad)
         {
-            throw new NotImplementedException();
+            foreach (EntidadPaginar lEntidad in Enum.GetValues(typeof(EntidadPaginar)))
+            {
+                if (string.Equals(lEntidad.ToString(), pEntidad, StringComparison.OrdinalIgnoreCase))
+                {
+                    return lEntidad;
+                }
+            }
+            throw new Exception("Entidad desconocida: " + pEntidad);
         }
         public ResponseDatoEntidad DatoRubro(string pRubro, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {

@@ -130,6 +130,7 @@ namespace PSIGContracts
         [OperationContract]
         PagingEntity GetPagingEntity(EntidadPaginar pEntidadPaginar, string pOrigen, string pUsuario, string pPassword, string pConnectionString);
         [OperationContract]
+        [ServiceKnownType(typeof(List<DbField>))]
         PagingResult PaginacionEntidad(PagingEntity pPagingEntity, List<DbField> pParamPagingFields, int pCantidad, List<string> pProyeccion, List<DbField> pFiltros, string pOrigen, string pUsuario, string pPassword, string pConnectionString);
         [OperationContract]
         List<FacturaContract> GetFactura(DateTime pFecha, string pTipoDoc, string pNumero, string pOrigen, string pUsuario, string pPassword);
