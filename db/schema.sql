@@ -217,3 +217,12 @@ CREATE TABLE movimientosestadisticas (numero serial PRIMARY KEY, estadistica var
     parametro1 varchar(20) NOT NULL DEFAULT '', parametro2 varchar(20) NOT NULL DEFAULT '',
     parametro3 varchar(20) NOT NULL DEFAULT '', parametro4 varchar(20) NOT NULL DEFAULT '',
     contabilidad varchar(20) NOT NULL, debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0);
+
+-- Paginación de entidades (issue 11)
+-- Los contratos de cada cliente (entidad ClieContrato); las cuentas (Rubro) son la tabla rubros.
+CREATE TABLE clientescontratos (
+    cliente varchar(20) NOT NULL,
+    contrato varchar(20) NOT NULL,
+    descripcion varchar(100),
+    PRIMARY KEY (cliente, contrato)
+);
