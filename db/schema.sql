@@ -15,7 +15,8 @@ CREATE TABLE largosfamilia (
 CREATE TABLE articulos (
     articulo varchar(20) PRIMARY KEY,
     nombre varchar(60),
-    familia varchar(20)
+    familia varchar(20),
+    ubicacion varchar(20)
 );
 CREATE TABLE articulosalternativos (
     alternativo varchar(30),
@@ -170,7 +171,7 @@ CREATE TABLE unidadesarticulos (
 -- Saldos contables (issue 4)
 -- A balance is (credito - debito) * signo of the rubro: signo -1 for accounts that grow with debits.
 CREATE TABLE rubros (rubro varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1);
-CREATE TABLE codigos (codigo varchar(20) PRIMARY KEY, nombre varchar(100));
+CREATE TABLE codigos (codigo varchar(20) PRIMARY KEY, nombre varchar(100), cuentaauxiliar varchar(20), grupoeconomico varchar(20));
 CREATE TABLE gruposcodigos (grupo varchar(20), codigo varchar(20), PRIMARY KEY (grupo, codigo));
 CREATE TABLE vistasroles (vista varchar(20), rol varchar(20), codigo varchar(20), PRIMARY KEY (vista, rol, codigo));
 CREATE TABLE bases (base varchar(20) PRIMARY KEY, nombre varchar(100));
@@ -179,3 +180,24 @@ CREATE TABLE contabilidades (contabilidad varchar(20) PRIMARY KEY, nombre varcha
 CREATE TABLE movimientoscontables (numero serial PRIMARY KEY, asiento int NOT NULL, fecha date NOT NULL,
     rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL, contabilidad varchar(20) NOT NULL,
     debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0, concepto varchar(100));
+
+-- Listas de entidades (issue 10)
+-- Las cuentas auxiliares (codigos.cuentaauxiliar) y las familias de artículos (articulos.familia).
+CREATE TABLE cuentasauxiliares (cuentaauxiliar varchar(20) PRIMARY KEY, nombre varchar(100));
+CREATE TABLE familias (familia varchar(20) PRIMARY KEY, nombre varchar(100));
+-- Atributos de un artículo (COLOR, ROJO) y artículos vinculados a otro.
+CREATE TABLE atributosarticulos (articulo varchar(20), atributo varchar(30), valor varchar(60), PRIMARY KEY (articulo, atributo));
+CREATE TABLE vinculosarticulos (articulo varchar(20), vinculado varchar(20), PRIMARY KEY (articulo, vinculado));
+-- Horarios de un tipo de hora, de desde a hasta ('08:00').
+CREATE TABLE horarios (tipohora varchar(20), desde varchar(5), hasta varchar(5), nombre varchar(100), PRIMARY KEY (tipohora, desde));
+-- Escala de descuento: del código, sobre un artículo (A) o familia (F), desde una cantidad, vigente de
+-- fechavigenciadesde a fechavigenciahasta (null: sin fin).
+CREATE TABLE escalasdescuento (codigo varchar(20), esarticuloofamilia char(1), articulofamilia varchar(20),
+    fechavigenciadesde date, fechavigenciahasta date, cantidad numeric(18,4), descuento numeric(8,4) NOT NULL,
+    PRIMARY KEY (codigo, esarticuloofamilia, articulofamilia, fechavigenciadesde, cantidad));
+CREATE TABLE variedades (variedad varchar(20) PRIMARY KEY, nombre varchar(100));
+CREATE TABLE formaspago (formapago varchar(20) PRIMARY KEY, nombre varchar(100));
+-- Empresas de los contactos (no las empresas del sistema) y sus contactos, cada uno de una categoría.
+CREATE TABLE empresascontactos (empresa varchar(20) PRIMARY KEY, nombre varchar(100));
+CREATE TABLE contactos (empresa varchar(20), contacto varchar(20), nombre varchar(100), categoria varchar(20),
+    telefono varchar(30), correo varchar(100), PRIMARY KEY (empresa, contacto));

@@ -4,5 +4,6 @@ namespace ClasesContract
     {
         public string Articulo { get; set; }
         public string Alternativo { get; set; }
+        public string Nombre { get; set; }
     }
 }

@@ -4,5 +4,6 @@ namespace ClasesContract
     {
         public bool Articulo { get; set; }
         public bool Alternativo { get; set; }
+        public bool Nombre { get; set; }
     }
 }

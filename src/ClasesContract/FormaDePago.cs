@@ -2,5 +2,7 @@ namespace ClasesContract
 {
     public class FormaDePago
     {
+        public string FormaPago { get; set; }
+        public string Nombre { get; set; }
     }
 }

@@ -6,6 +6,7 @@ using PSIGContracts;
 using ClasesContract;
 using PSIGContractsNull;
 using ConnectionUtils;
+using Utils;
 
 namespace DotNet
 {
@@ -89,36 +90,37 @@ namespace DotNet
             }
         }
         /// <summary>
-        /// Los artículos del ejemplo: Articulo igual, Familia como patrón LIKE; un campo null no filtra.
+        /// Los artículos del ejemplo (ver Listar; un campo null no filtra). Atributos carga los atributos en un
+        /// texto (Atributo), ListaAtributos en una lista, ListaVinculos los artículos vinculados.
         /// </summary>
         public List<DatoArticuloNull> GetArticulosNull(DatoArticuloNull pArticulo, DatoArticuloNullProyeccion pProyeccion, ConnectionClass pConnection, bool pEsLocal)
         {
-            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
-            string lSql = "SELECT articulo, familia FROM articulos WHERE 1 = 1";
-            if (pArticulo.Articulo != null)
+            List<DatoArticuloNull> lArticulos = Listar("articulos", "Articulo,Nombre,Familia,Ubicacion", pArticulo, true, null, null, pConnection);
+            foreach (DatoArticuloNull lArticulo in lArticulos)
             {
-                lSql += " AND articulo = ?";
-                lComando.Parameters.AddWithValue("", pArticulo.Articulo);
-            }
-            if (pArticulo.Familia != null)
-            {
-                lSql += " AND familia LIKE ?";
-                lComando.Parameters.AddWithValue("", pArticulo.Familia);
-            }
-            lComando.CommandText = lSql + " ORDER BY articulo";
-            List<DatoArticuloNull> lArticulos = new List<DatoArticuloNull>();
-            using (OdbcDataReader lLector = lComando.ExecuteReader())
-            {
-                while (lLector.Read())
+                List<string> lAtributos = pProyeccion.Atributos || pProyeccion.ListaAtributos ? Valores(SqlAtributos, lArticulo.Articulo, pConnection) : null;
+                lArticulo.Atributo = pProyeccion.Atributos ? string.Join("; ", lAtributos) : null;
+                lArticulo.ListaAtributos = pProyeccion.ListaAtributos ? lAtributos : null;
+                if (pProyeccion.ListaVinculos)
                 {
-                    lArticulos.Add(new DatoArticuloNull { Articulo = lLector.GetString(0), Familia = lLector.GetValue(1) as string });
+                    lArticulo.ListaVinculos = Valores("SELECT vinculado FROM vinculosarticulos WHERE articulo = ? ORDER BY vinculado", lArticulo.Articulo, pConnection);
                 }
             }
             return lArticulos;
         }
+        /// <summary>
+        /// Los artículos del ejemplo (ver Listar; un campo vacío no filtra), con los atributos como GetArticulosNull.
+        /// </summary>
         public List<DatoArticulo> GetArticulos(DatoArticulo pArticulo, DatoArticuloProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            List<DatoArticulo> lArticulos = Listar("articulos", "Articulo,Nombre,Familia", pArticulo, false, null, null, pConnection);
+            foreach (DatoArticulo lArticulo in lArticulos)
+            {
+                List<string> lAtributos = pProyeccion.Atributos || pProyeccion.ListaAtributos ? Valores(SqlAtributos, lArticulo.Articulo, pConnection) : null;
+                lArticulo.Atributo = pProyeccion.Atributos ? string.Join("; ", lAtributos) : null;
+                lArticulo.ListaAtributos = pProyeccion.ListaAtributos ? lAtributos : null;
+            }
+            return lArticulos;
         }
         public List<DatoArticuloUnidades> GetArticulosUnidades(string pArticulo, ConnectionClass pConnection)
         {
@@ -172,49 +174,84 @@ namespace DotNet
         }
         public List<DatoArticuloAlternativo> GetArticuloAlternativo(string pCodigoBarra, ConnectionClass pConnection)
         {
-            OdbcCommand lComando = new OdbcCommand("SELECT articulo, alternativo FROM articulosalternativos WHERE alternativo = ? ORDER BY articulo", pConnection.OdbcConn);
+            OdbcCommand lComando = new OdbcCommand("SELECT a.articulo, a.alternativo, r.nombre FROM articulosalternativos a "
+                + "LEFT JOIN articulos r ON r.articulo = a.articulo WHERE a.alternativo = ? ORDER BY a.articulo", pConnection.OdbcConn);
             lComando.Parameters.AddWithValue("", pCodigoBarra);
             List<DatoArticuloAlternativo> lArticulos = new List<DatoArticuloAlternativo>();
             using (OdbcDataReader lLector = lComando.ExecuteReader())
             {
                 while (lLector.Read())
                 {
-                    lArticulos.Add(new DatoArticuloAlternativo { Articulo = lLector.GetString(0), Alternativo = lLector.GetString(1) });
+                    lArticulos.Add(new DatoArticuloAlternativo { Articulo = lLector.GetString(0), Alternativo = lLector.GetString(1), Nombre = lLector.GetValue(2) as string });
                 }
             }
             return lArticulos;
         }
         public List<DatoCodigo> GetCodigos(DatoCodigo pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Proyectar(Listar("codigos", CamposCodigo, pCodigo, false, null, null, pConnection), pProyeccion);
         }
+        /// <summary>
+        /// Los códigos del ejemplo; con pGrupoEconomico, solo los de ese grupo económico.
+        /// </summary>
         public List<DatoCodigoNull> GetCodigosNull(string pGrupoEconomico, DatoCodigoNull pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Proyectar(Listar("codigos", CamposCodigo, pCodigo, true, pGrupoEconomico == null ? null : "grupoeconomico", pGrupoEconomico, pConnection), pProyeccion);
         }
         public List<DatoCodigo> GetCodigosFromCuentaAuxiliar(string pCuentaAuxiliar, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Proyectar(Listar<DatoCodigo>("codigos", CamposCodigo, null, false, "cuentaauxiliar", pCuentaAuxiliar, pConnection), pProyeccion);
         }
         public List<DatoCodigoNull> GetCodigosFromCuentaAuxiliarFiltrado(string pCuentaAuxiliar, DatoCodigoNull pCodigo, DatoCodigoProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Proyectar(Listar("codigos", CamposCodigo, pCodigo, true, "cuentaauxiliar", pCuentaAuxiliar, pConnection), pProyeccion);
         }
         public List<DatoFamilia> GetFamilas(DatoFamilia pFamilia, DatoFamiliaProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Proyectar(Listar("familias", "Familia,Nombre", pFamilia, false, null, null, pConnection), pProyeccion);
         }
         public List<DatoHorario> GetHorarios(DatoHorario pHorario, DatoHorarioProyeccion pProyeccion, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Proyectar(Listar("horarios", "TipoHora,Desde,Hasta,Nombre", pHorario, false, null, null, pConnection), pProyeccion);
         }
+        /// <summary>
+        /// Las escalas de descuento del código, del artículo o familia (EsArticuloOFamilia A o F) y vigentes a
+        /// FechaVigencia; lo vacío no filtra. El orden lo pone quien llama.
+        /// </summary>
         public List<DatoEscalDtResponse> GetEscalDtn(DatoEscalDtRequest pDato, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
+            string lSql = "SELECT codigo, esarticuloofamilia, articulofamilia, fechavigenciadesde, fechavigenciahasta, cantidad, descuento "
+                + "FROM escalasdescuento WHERE 1 = 1" + Filtros(lComando, false, new[] { "codigo", pDato.Codigo },
+                new[] { "esarticuloofamilia", pDato.EsArticuloOFamilia }, new[] { "articulofamilia", pDato.ArticuloFamilia });
+            if (pDato.FechaVigencia != null)
+            {
+                lSql += " AND fechavigenciadesde <= ? AND (fechavigenciahasta IS NULL OR fechavigenciahasta >= ?)";
+                lComando.Parameters.AddWithValue("", pDato.FechaVigencia.Value.Date);
+                lComando.Parameters.AddWithValue("", pDato.FechaVigencia.Value.Date);
+            }
+            lComando.CommandText = lSql + " ORDER BY codigo, articulofamilia, fechavigenciadesde, cantidad";
+            List<DatoEscalDtResponse> lEscalas = new List<DatoEscalDtResponse>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    DatoEscalDtResponse lEscala = new DatoEscalDtResponse();
+                    lEscala.Codigo = lLector.GetString(0);
+                    lEscala.EsArticuloOFamilia = lLector.GetString(1);
+                    lEscala.ArticuloFamilia = lLector.GetString(2);
+                    lEscala.FechaVigenciaDesde = lLector.GetDateTime(3);
+                    lEscala.FechaVigenciaHasta = lLector.IsDBNull(4) ? (DateTime?)null : lLector.GetDateTime(4);
+                    lEscala.Cantidad = Convert.ToDouble(lLector.GetValue(5));
+                    lEscala.Descuento = Convert.ToDouble(lLector.GetValue(6));
+                    lEscalas.Add(lEscala);
+                }
+            }
+            return lEscalas;
         }
         public List<DatoRubro> GetRubros(DatoRubro pRubro, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Listar("rubros", "Rubro,Nombre", pRubro, false, null, null, pConnection);
         }
         public List<DatoUsuario> GetDatoUsuario(DatoUsuario pUsuario, ConnectionClass pConnection)
         {
@@ -236,23 +273,144 @@ namespace DotNet
         }
         public List<DatoTipoVariedad> GetTipoVariedad(DatoTipoVariedad pDato, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Listar("variedades", "Variedad,Nombre", pDato, false, null, null, pConnection);
         }
+        /// <summary>
+        /// Los contactos de cada empresa (pEmpresas, pCategorias y pContacto: listas separadas por comas; vacía no filtra).
+        /// </summary>
         public List<EmpresaCategorias> GetContactos_Empresa(string pEmpresas, string pCategorias, string pContacto, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Contactos(pEmpresas, pCategorias, pContacto, pConnection).GroupBy(c => c.Empresa)
+                .Select(g => new EmpresaCategorias { Empresa = g.Key, Nombre = g.First().NombreEmpresa, Contactos = g.ToList() }).ToList();
         }
+        /// <summary>
+        /// Los contactos de cada categoría, de empresa en empresa.
+        /// </summary>
         public List<CategoriaEmpresas> GetContactos_Categoria(string pCategorias, string pEmpresas, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Contactos(pEmpresas, pCategorias, null, pConnection).GroupBy(c => c.Categoria).OrderBy(g => g.Key)
+                .Select(g => new CategoriaEmpresas { Categoria = g.Key, Contactos = g.ToList() }).ToList();
         }
         public ContactoCompleto GetContacto(string pEmpresa, string pContacto, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Contactos(pEmpresa, null, pContacto, pConnection).FirstOrDefault();
         }
         public List<FormaDePago> GetFormaPago(FormaDePago pFormaPago, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            return Listar("formaspago", "FormaPago,Nombre", pFormaPago, false, null, null, pConnection);
+        }
+        private const string CamposCodigo = "Codigo,Nombre,CuentaAuxiliar,GrupoEconomico";
+        private const string SqlAtributos = "SELECT atributo || '=' || valor FROM atributosarticulos WHERE articulo = ? ORDER BY atributo";
+        /// <summary>
+        /// Las filas de pTabla (columnas: los pCampos de T en minúsculas, que ordenan) cuya pColumna es pValor
+        /// (si pColumna no es null) y que se parecen (LIKE: % y _ comodines) a cada campo dado de pEjemplo: en las
+        /// clases *Null un campo null no filtra; en las otras tampoco uno vacío.
+        /// </summary>
+        private static List<T> Listar<T>(string pTabla, string pCampos, T pEjemplo, bool pEsNull, string pColumna, string pValor, ConnectionClass pConnection) where T : new()
+        {
+            string[] lCampos = pCampos.Split(',');
+            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
+            string lSql = "SELECT " + pCampos.ToLowerInvariant() + " FROM " + pTabla + " WHERE 1 = 1";
+            if (pColumna != null)
+            {
+                lSql += " AND " + pColumna + " = ?";
+                lComando.Parameters.AddWithValue("", pValor);
+            }
+            foreach (string lCampo in lCampos)
+            {
+                string lValor = pEjemplo == null ? null : (string)typeof(T).GetProperty(lCampo).GetValue(pEjemplo);
+                if (pEsNull ? lValor != null : !string.IsNullOrEmpty(lValor))
+                {
+                    lSql += " AND " + lCampo.ToLowerInvariant() + " LIKE ?";
+                    lComando.Parameters.AddWithValue("", lValor);
+                }
+            }
+            lComando.CommandText = lSql + " ORDER BY " + pCampos.ToLowerInvariant();
+            List<T> lFilas = new List<T>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    T lFila = new T();
+                    for (int i = 0; i < lCampos.Length; i++)
+                    {
+                        typeof(T).GetProperty(lCampos[i]).SetValue(lFila, lLector.GetValue(i) as string);
+                    }
+                    lFilas.Add(lFila);
+                }
+            }
+            return lFilas;
+        }
+        /// <summary>
+        /// Las filas con solo los campos que pide pProyeccion; enteras si no pide ninguno.
+        /// </summary>
+        private static List<T> Proyectar<T>(List<T> pFilas, object pProyeccion)
+        {
+            List<string> lCampos = Util.GetValoresProyeccion(pProyeccion);
+            return lCampos == null ? pFilas : pFilas.Select(f => (T)Util.Proyectar(f, lCampos)).ToList();
+        }
+        /// <summary>
+        /// La primera columna de pSql (con el artículo como parámetro) en una lista.
+        /// </summary>
+        private static List<string> Valores(string pSql, string pArticulo, ConnectionClass pConnection)
+        {
+            OdbcCommand lComando = new OdbcCommand(pSql, pConnection.OdbcConn);
+            lComando.Parameters.AddWithValue("", pArticulo);
+            List<string> lValores = new List<string>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    lValores.Add(lLector.GetString(0));
+                }
+            }
+            return lValores;
+        }
+        /// <summary>
+        /// Las condiciones " AND columna IN (?, ...)" de los filtros {columna, valor} con valor (con pListas, sus
+        /// valores separados por comas), con los valores como parámetros de pComando.
+        /// </summary>
+        private static string Filtros(OdbcCommand pComando, bool pListas, params string[][] pFiltros)
+        {
+            string lSql = "";
+            foreach (string[] lFiltro in pFiltros.Where(f => !string.IsNullOrEmpty(f[1])))
+            {
+                string[] lValores = pListas ? lFiltro[1].Split(',').Select(v => v.Trim()).ToArray() : new[] { lFiltro[1] };
+                lSql += " AND " + lFiltro[0] + " IN (" + string.Join(", ", lValores.Select(v => "?")) + ")";
+                foreach (string lValor in lValores)
+                {
+                    pComando.Parameters.AddWithValue("", lValor);
+                }
+            }
+            return lSql;
+        }
+        /// <summary>
+        /// Los contactos de las empresas, categorías y contactos pedidos, por empresa, categoría y contacto.
+        /// </summary>
+        private static List<ContactoCompleto> Contactos(string pEmpresas, string pCategorias, string pContactos, ConnectionClass pConnection)
+        {
+            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
+            string lSql = "SELECT c.empresa, e.nombre, c.contacto, c.nombre, c.categoria, c.telefono, c.correo FROM contactos c "
+                + "LEFT JOIN empresascontactos e ON e.empresa = c.empresa WHERE 1 = 1"
+                + Filtros(lComando, true, new[] { "c.empresa", pEmpresas }, new[] { "c.categoria", pCategorias }, new[] { "c.contacto", pContactos });
+            lComando.CommandText = lSql + " ORDER BY c.empresa, c.categoria, c.contacto";
+            List<ContactoCompleto> lContactos = new List<ContactoCompleto>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    ContactoCompleto lContacto = new ContactoCompleto();
+                    lContacto.Empresa = lLector.GetString(0);
+                    lContacto.NombreEmpresa = lLector.GetValue(1) as string;
+                    lContacto.Contacto = lLector.GetString(2);
+                    lContacto.Nombre = lLector.GetValue(3) as string;
+                    lContacto.Categoria = lLector.GetValue(4) as string;
+                    lContacto.Telefono = lLector.GetValue(5) as string;
+                    lContacto.Correo = lLector.GetValue(6) as string;
+                    lContactos.Add(lContacto);
+                }
+            }
+            return lContactos;
         }
     }
 }

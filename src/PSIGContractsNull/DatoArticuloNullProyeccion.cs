@@ -11,12 +11,16 @@ namespace PSIGContractsNull
         public DatoArticuloNullProyeccion(bool pTodos)
         {
             Articulo = pTodos;
+            Nombre = pTodos;
+            Familia = pTodos;
             Atributos = pTodos;
             ListaAtributos = pTodos;
             ListaVinculos = pTodos;
             Ubicacion = pTodos;
         }
         public bool Articulo { get; set; }
+        public bool Nombre { get; set; }
+        public bool Familia { get; set; }
         public bool Atributos { get; set; }
         public bool ListaAtributos { get; set; }
         public bool ListaVinculos { get; set; }
