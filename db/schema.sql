@@ -248,3 +248,13 @@ CREATE TABLE formaspago (formapago varchar(20) PRIMARY KEY, nombre varchar(100))
 CREATE TABLE empresascontactos (empresa varchar(20) PRIMARY KEY, nombre varchar(100));
 CREATE TABLE contactos (empresa varchar(20), contacto varchar(20), nombre varchar(100), categoria varchar(20),
     telefono varchar(30), correo varchar(100), PRIMARY KEY (empresa, contacto));
+
+-- Datos de entidades (issue 9)
+-- Las monedas (el código entero de rubros, contabilidades y documentos) y su tipo de cambio de cada
+-- fecha: oficial, comprador y vendedor.
+CREATE TABLE monedas (moneda int PRIMARY KEY, nombre varchar(100));
+CREATE TABLE tiposcambio (moneda int, fecha date, oficial numeric(18,6) NOT NULL, comprador numeric(18,6) NOT NULL,
+    vendedor numeric(18,6) NOT NULL, PRIMARY KEY (moneda, fecha));
+-- Los ejercicios, de desde a hasta, y la única fila de datos de la empresa.
+CREATE TABLE ejercicios (ejercicio varchar(20) PRIMARY KEY, nombre varchar(100), desde date NOT NULL, hasta date NOT NULL);
+CREATE TABLE datosempresa (nombre varchar(100) PRIMARY KEY, fechaultimaactualizacion date);

@@ -58,72 +58,109 @@ namespace DotNet
             }
             throw new Exception("Entidad desconocida: " + pEntidad);
         }
+        /// <summary>
+        /// El atributo pAtributo (el nombre de una columna de la tabla de la entidad, p. ej. nombre) de la
+        /// entidad; como este, DatoCodigo, DatoArticulo, DatoBase, DatoFamilia, DatoCuentaAuxiliar y DatoMoneda.
+        /// </summary>
         public ResponseDatoEntidad DatoRubro(string pRubro, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM rubros WHERE rubro = ?", "No existe el rubro: " + pRubro, pAtributo, pConnection, pRubro);
         }
         public ResponseDatoEntidad DatoCodigo(string pCodigo, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM codigos WHERE codigo = ?", "No existe el código: " + pCodigo, pAtributo, pConnection, pCodigo);
         }
         public ResponseDatoEntidad DatoArticulo(string pArticulo, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM articulos WHERE articulo = ?", "No existe el artículo: " + pArticulo, pAtributo, pConnection, pArticulo);
         }
         public ResponseDatoEntidad DatoBase(string pBase, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM bases WHERE base = ?", "No existe la base: " + pBase, pAtributo, pConnection, pBase);
         }
         /// <summary>
         /// El atributo pAtributo (el nombre de una columna de estadisticas, p. ej. nombre) de la estadística.
         /// </summary>
         public ResponseDatoEntidad DatoEstadistica(string pEstadistica, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            OdbcCommand lComando = new OdbcCommand("SELECT * FROM estadisticas WHERE estadistica = ?", pConnection.OdbcConn);
-            lComando.Parameters.AddWithValue("", pEstadistica);
-            using (OdbcDataReader lLector = lComando.ExecuteReader())
-            {
-                if (!lLector.Read())
-                {
-                    throw new Exception("No existe la estadística: " + pEstadistica);
-                }
-                for (int lColumna = 0; lColumna < lLector.FieldCount; lColumna++)
-                {
-                    if (string.Equals(lLector.GetName(lColumna), pAtributo, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return new ResponseDatoEntidad { ResponseValue = Convert.ToString(lLector.GetValue(lColumna)) };
-                    }
-                }
-            }
-            throw new Exception("No existe el atributo: " + pAtributo);
+            return Atributo("SELECT * FROM estadisticas WHERE estadistica = ?", "No existe la estadística: " + pEstadistica, pAtributo, pConnection, pEstadistica);
         }
         public ResponseDatoEntidad DatoFamilia(string pFamilia, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM familias WHERE familia = ?", "No existe la familia: " + pFamilia, pAtributo, pConnection, pFamilia);
         }
         public ResponseDatoEntidad DatoCuentaAuxiliar(string pCuentaAuxiliar, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM cuentasauxiliares WHERE cuentaauxiliar = ?", "No existe la cuenta auxiliar: " + pCuentaAuxiliar,
+                pAtributo, pConnection, pCuentaAuxiliar);
         }
         public ResponseDatoEntidad DatoMoneda(string pMoneda, string pAtributo, ConnectionClass pConnection, DatosLlamada pDatosLlamada)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM monedas WHERE CAST(moneda AS varchar) = ?", "No existe la moneda: " + pMoneda, pAtributo, pConnection, pMoneda);
         }
+        /// <summary>
+        /// El atributo (p. ej. nombre, fechaultimaactualizacion) de la única fila de datosempresa.
+        /// </summary>
         public ResponseDatoEntidad DatoEmpresa(string pAtributo, ConnectionClass pConnection, string pOrigen, bool pEsLocal)
         {
-            throw new NotImplementedException();
+            return Atributo("SELECT * FROM datosempresa", "No existen los datos de la empresa: " + pOrigen, pAtributo, pConnection);
         }
+        /// <summary>
+        /// El atributo (p. ej. ejercicio, nombre, desde, hasta) del ejercicio que contiene la fecha movida pDelta años.
+        /// </summary>
         public ResponseDatoEntidad DatoEjercicio(DateTime pFecha, int pDelta, string pAtributo, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            DateTime lFecha = pFecha.Date.AddYears(pDelta);
+            return Atributo("SELECT * FROM ejercicios WHERE ? BETWEEN desde AND hasta", "No existe el ejercicio de la fecha: " + lFecha.ToString("yyyy-MM-dd"),
+                pAtributo, pConnection, lFecha);
         }
+        /// <summary>
+        /// El tipo de cambio de la moneda a la fecha (pFechaExacta) o el último hasta ella; sin fecha, el último.
+        /// </summary>
         public List<DatoTipoCambio> GetTipoCambio(string pMoneda, DateTime? pFecha, bool pFechaExacta, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
+            string lSql = "SELECT fecha, oficial, comprador, vendedor FROM tiposcambio WHERE CAST(moneda AS varchar) = ?";
+            lComando.Parameters.AddWithValue("", pMoneda);
+            if (pFecha != null)
+            {
+                lSql += pFechaExacta ? " AND fecha = ?" : " AND fecha <= ?";
+                lComando.Parameters.AddWithValue("", pFecha.Value.Date);
+            }
+            lComando.CommandText = lSql + " ORDER BY fecha DESC LIMIT 1";
+            List<DatoTipoCambio> lTipos = new List<DatoTipoCambio>();
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                while (lLector.Read())
+                {
+                    DatoTipoCambio lTipo = new DatoTipoCambio();
+                    lTipo.Fecha = lLector.GetDateTime(0);
+                    lTipo.TipoCambio = Convert.ToDouble(lLector.GetValue(1));
+                    lTipo.Comprador = Convert.ToDouble(lLector.GetValue(2));
+                    lTipo.Vendedor = Convert.ToDouble(lLector.GetValue(3));
+                    lTipos.Add(lTipo);
+                }
+            }
+            return lTipos;
         }
+        /// <summary>
+        /// El importe de los documentos no cancelados del rubro (y del código y el documento, si vienen) que
+        /// vencen de pDesde a pHasta; con pContabilidad, solo los de la moneda de esa contabilidad.
+        /// </summary>
         public double Vencimientos(string pRubro, string pCodigo, string pDocumento, string pContabilidad, DateTime pDesde, DateTime pHasta, ConnectionClass pConnection)
         {
-            throw new NotImplementedException();
+            OdbcCommand lComando = new OdbcCommand("", pConnection.OdbcConn);
+            string lSql = "SELECT COALESCE(SUM(importe), 0) FROM documentos WHERE NOT cancelado AND vencimiento BETWEEN ? AND ?";
+            lComando.Parameters.AddWithValue("", pDesde.Date);
+            lComando.Parameters.AddWithValue("", pHasta.Date);
+            lSql += Filtros(lComando, false, new[] { "rubro", pRubro }, new[] { "codigo", pCodigo }, new[] { "CAST(documento AS varchar)", pDocumento });
+            if (!string.IsNullOrEmpty(pContabilidad))
+            {
+                lSql += " AND moneda = (SELECT moneda FROM contabilidades WHERE contabilidad = ?)";
+                lComando.Parameters.AddWithValue("", pContabilidad);
+            }
+            lComando.CommandText = lSql;
+            return Convert.ToDouble(lComando.ExecuteScalar());
         }
         /// <summary>
         /// Los largos de las partes familia, grupo y subgrupo del código de familia de los artículos.
@@ -348,6 +385,34 @@ namespace DotNet
         public List<FormaDePago> GetFormaPago(FormaDePago pFormaPago, ConnectionClass pConnection)
         {
             return Listar("formaspago", "FormaPago,Nombre", pFormaPago, false, null, null, pConnection);
+        }
+        /// <summary>
+        /// La columna pAtributo (sin distinguir mayúsculas; las fechas como yyyy-MM-dd) de la primera fila de
+        /// pSql con pValores como parámetros; sin fila, el error pNoExiste.
+        /// </summary>
+        private static ResponseDatoEntidad Atributo(string pSql, string pNoExiste, string pAtributo, ConnectionClass pConnection, params object[] pValores)
+        {
+            OdbcCommand lComando = new OdbcCommand(pSql, pConnection.OdbcConn);
+            foreach (object lValor in pValores)
+            {
+                lComando.Parameters.AddWithValue("", lValor);
+            }
+            using (OdbcDataReader lLector = lComando.ExecuteReader())
+            {
+                if (!lLector.Read())
+                {
+                    throw new Exception(pNoExiste);
+                }
+                for (int lColumna = 0; lColumna < lLector.FieldCount; lColumna++)
+                {
+                    if (string.Equals(lLector.GetName(lColumna), pAtributo, StringComparison.OrdinalIgnoreCase))
+                    {
+                        object lDato = lLector.GetValue(lColumna);
+                        return new ResponseDatoEntidad { ResponseValue = lDato is DateTime ? ((DateTime)lDato).ToString("yyyy-MM-dd") : Convert.ToString(lDato) };
+                    }
+                }
+            }
+            throw new Exception("No existe el atributo: " + pAtributo);
         }
         private const string CamposCodigo = "Codigo,Nombre,CuentaAuxiliar,GrupoEconomico";
         private const string SqlAtributos = "SELECT atributo || '=' || valor FROM atributosarticulos WHERE articulo = ? ORDER BY atributo";
