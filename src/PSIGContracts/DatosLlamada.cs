@@ -21,7 +21,6 @@ namespace PSIGContracts
             LogIn = pLogIn;
             Origen = pOrigen;
             EsLocal = pEsLocal;
-            LocalMachine = pLocalMachine;
         }
         public DatosLlamada(string pUsuario, bool pLogIn, string pOrigen, bool pEsLocal, bool pLocalMachine)
             : this(pUsuario, null, pLogIn, pOrigen, pEsLocal, pLocalMachine)
@@ -30,16 +29,11 @@ namespace PSIGContracts
         public DatosLlamada(string pUsuario, string pPassword, bool pLogIn, string pOrigen, bool pEsLocal, int pIdUsuario, int pIdEmpresa, bool pLocalMachine)
             : this(pUsuario, pPassword, pLogIn, pOrigen, pEsLocal, pLocalMachine)
         {
-            IdUsuario = pIdUsuario;
-            IdEmpresa = pIdEmpresa;
         }
         public string Usuario { get; set; }
         public string Password { get; set; }
         public bool LogIn { get; set; }
         public string Origen { get; set; }
         public bool EsLocal { get; set; }
-        public bool LocalMachine { get; set; }
-        public int IdUsuario { get; set; }
-        public int IdEmpresa { get; set; }
     }
 }
