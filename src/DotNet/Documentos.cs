@@ -13,8 +13,11 @@ namespace DotNet
     /// </summary>
     public class Documentos
     {
+        private TipoBD gTipoBD;
+
         public Documentos(string pConnectionString, TipoBD pTipoBD)
         {
+            gTipoBD = pTipoBD;
         }
         /// <summary>
         /// The documents dated up to pFecha of each rubro of base pBase and of code pCodigo (each code
