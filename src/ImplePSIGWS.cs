@@ -422,7 +422,7 @@ namespace PSIGImplementations
             catch (Exception ex)
             {
                 _Response.ResponseDesc = ex.Message;
-                _Response.ResponseValue = -1;
+                _Response.ResponseCode = -1;
                 return _Response;
             }
         }

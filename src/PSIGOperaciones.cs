@@ -2184,6 +2184,10 @@ namespace PSIGImplementations
                 {
                     lConnectionManager.ReleaseConnectionFromConnectionManager(lConnectionClass, pOrigen);
                 }
+                if (lAmbienteDeEjecucion.Connection != null)
+                {
+                    ReleaseConnectionFromConnectionManager(lAmbienteDeEjecucion.Connection, pOrigen);
+                }
             }
         }
         public ResponseDouble TipoCambio(string pMoneda, DateTime fecha, string tipoCambio, string pOrigen, string pUsuario, string pPassword)

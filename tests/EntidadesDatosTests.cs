@@ -1,4 +1,5 @@
 using System;
+using System.Data.Odbc;
 using System.Linq;
 using ClasesContract;
 using PSIGContracts;
@@ -70,6 +71,24 @@ namespace PSIGTests
             Assert.Equal("2024", lAuth.DatoEjercicio(D(2024, 6, 15), 0, "ejercicio", O, "ana", "clave").ResponseValue);
             Assert.Equal(41.5, lAuth.GetTipoCambio("2", D(2024, 2, 5), "TCV", O, "ana", "clave").ResponseValue);
             Assert.Equal(150, lAuth.DocVencimientos("1101", "C1", "", "F", D(2024, 2, 1), D(2024, 2, 29), O, "ana", "clave").ResponseValue);
+        }
+
+        [Fact]
+        public void DatoMonedaDevuelveSusConexiones()
+        {
+            using (OdbcConnection lConexion = new OdbcConnection("DSN=" + O))
+            {
+                lConexion.Open();
+                OdbcCommand lCuenta = new OdbcCommand("SELECT count(*) FROM pg_stat_activity WHERE datname = ?", lConexion);
+                lCuenta.Parameters.AddWithValue("datname", O);
+                mWS.DatoMoneda("2", "nombre", O, "psig", "psig");
+                object lTrasUna = lCuenta.ExecuteScalar();
+                for (int i = 0; i < 3; i++)
+                {
+                    mWS.DatoMoneda("2", "nombre", O, "psig", "psig");
+                }
+                Assert.Equal(lTrasUna, lCuenta.ExecuteScalar());
+            }
         }
 
         [Fact]

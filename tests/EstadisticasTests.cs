@@ -95,6 +95,10 @@ namespace PSIGTests
                 Assert.Equal("No se puede calcular. Estadística vacía.", lRespuesta.ResponseDesc);
             }
             Assert.Equal("No existe la estadística: ZZ", lWS.Estadistica_SaldoMes("ZZ", "F", "", "C1", "", "", "", D(2, 1), false, O, "psig", "psig").ResponseDesc);
+            // A company that names no data source is a failure, not a balance.
+            ResponseDouble lSinEmpresa = lWS.Estadistica_SaldoMes("VTA", "F", "", "C1", "", "", "", D(2, 1), false, "no_existe", "psig", "psig");
+            Assert.Equal(-1, lSinEmpresa.ResponseCode);
+            Assert.Contains("IM002", lSinEmpresa.ResponseDesc);
             Assert.Equal("No existe la estadística: ZZ", lWS.DatoEstadistica("ZZ", "nombre", O, "psig", "psig").ResponseDesc);
             Assert.Equal("No existe el atributo: color", lWS.DatoEstadistica("VTA", "color", O, "psig", "psig").ResponseDesc);
         }
