@@ -664,7 +664,7 @@ namespace PSIGImplementations
             }
             catch (Exception)
             {
-                return EntidadPaginar.ClieContrato;
+                throw;
             }
         }
         public ResponseDatoEntidad DatoRubro(string pRubro, string pAtributo, string pOrigen, string pUsuario, string pPassword)
@@ -883,7 +883,7 @@ namespace PSIGImplementations
          * in: usuario
          * in: password
          * in: origen
-         * in: connectionstring, 
+         * in: connectionstring (no se usa: la base sin origen es la del sistema, Conection), 
          * 
          * out: paging entity, */        
         public PagingEntity GetPagingEntity(EntidadPaginar pEntidadPaginar, string pOrigen, string Usuario, string Password, string pConnectionString)
@@ -892,7 +892,7 @@ namespace PSIGImplementations
             {
                 var data = psigOperaciones.GetPagingEntity(
                     pEntidadPaginar, pOrigen, 
-                    Usuario, Password, pConnectionString);
+                    Usuario, Password, this.ConnectionString1);
                 return data;
             }
             catch (Exception )
@@ -911,7 +911,7 @@ namespace PSIGImplementations
                 var data = psigOperaciones.PaginacionEntidad(
                     pPagingEntity, pParamPagingFields, pCantidad,
                     pProyeccion, pFiltros,
-                    pOrigen,  pUsuario, pPassword, pConnectionString);
+                    pOrigen,  pUsuario, pPassword, this.ConnectionString1);
                 var d = data.Valores;
                 return data;
             }

@@ -1021,7 +1021,7 @@ namespace PSIGImplementations
         {
             try
             {
-                return psigOperaciones.GetPagingEntity(pEntidadPaginar, pOrigen, pUsuario, pPassword, pConnectionString);
+                return psigOperaciones.GetPagingEntity(pEntidadPaginar, pOrigen, pUsuario, pPassword, ConnectionString1);
             }
             catch (Exception e)
             {
@@ -1034,7 +1034,7 @@ namespace PSIGImplementations
         {
             try
             {
-                PagingResult cpsp = psigOperaciones.PaginacionEntidad(pPagingEntity, pParamPagingFields, pCantidad, pProyeccion, pFiltros, pOrigen, pUsuario, pPassword, pConnectionString);
+                PagingResult cpsp = psigOperaciones.PaginacionEntidad(pPagingEntity, pParamPagingFields, pCantidad, pProyeccion, pFiltros, pOrigen, pUsuario, pPassword, ConnectionString1);
                 return cpsp;
             }
             catch (Exception e)

@@ -110,7 +110,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables sc = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -147,7 +147,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
 
@@ -217,7 +217,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
 
@@ -249,7 +249,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
 
@@ -278,7 +278,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables sc = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -310,7 +310,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables sc = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -342,7 +342,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
 
@@ -379,7 +379,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(pOrigen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
 
@@ -430,7 +430,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables sc = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -460,7 +460,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables sc = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -523,7 +523,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = t.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables sc = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -660,7 +660,7 @@ namespace PSIGImplementations
             try
             {
                 empresa = connectionManager.GetConnectionFromConnectionManager(Origen);
-                OdbcConnection odbcCon = empresa.OdbcConn;
+                OdbcConnection odbcCon = empresa?.OdbcConn;
                 if (empresa == null)
                     throw new Exception("Empresa nula");
                 DotNet.SaldosContables saldosConatbles = new DotNet.SaldosContables(empresa.TipoBaseDatos);
@@ -945,8 +945,8 @@ namespace PSIGImplementations
                     + "Estado: " + StockFisico.Estado
                     + " Articulo: " + StockFisico.Articulo
                     + " Deposito: " + StockFisico.Deposito
-                    + " Desde: " + StockFisico.Hasta.ToString()
-                    + " Desde: " + StockFisico.Hasta.ToString()
+                    + " Desde: " + StockFisico.Desde.ToString()
+                    + " Hasta: " + StockFisico.Hasta.ToString()
                     + " Origen: " + Origen);
                 throw e;
             }
@@ -991,8 +991,8 @@ namespace PSIGImplementations
                     + "Estado: " + StockFisico.Estado
                     + " Articulo: " + StockFisico.Articulo
                     + " Deposito: " + StockFisico.Deposito
-                    + " Desde: " + StockFisico.Hasta.ToString()
-                    + " Desde: " + StockFisico.Hasta.ToString()
+                    + " Desde: " + StockFisico.Desde.ToString()
+                    + " Hasta: " + StockFisico.Hasta.ToString()
                     + " Origen: " + Origen);
                 throw e;
             }
@@ -1033,8 +1033,8 @@ namespace PSIGImplementations
                     + "Estado: " + StockValorado.Estado
                     + " Articulo: " + StockValorado.Articulo
                     + " Deposito: " + StockValorado.Deposito
-                    + " Desde: " + StockValorado.Hasta.ToString()
-                    + " Desde: " + StockValorado.Hasta.ToString()
+                    + " Desde: " + StockValorado.Desde.ToString()
+                    + " Hasta: " + StockValorado.Hasta.ToString()
                     + " Origen: " + Origen);
                 throw e;
             }
@@ -1072,8 +1072,8 @@ namespace PSIGImplementations
                     + "Estado: " + StockValorado.Estado
                     + " Articulo: " + StockValorado.Articulo
                     + " Deposito: " + StockValorado.Deposito
-                    + " Desde: " + StockValorado.Hasta.ToString()
-                    + " Desde: " + StockValorado.Hasta.ToString()
+                    + " Desde: " + StockValorado.Desde.ToString()
+                    + " Hasta: " + StockValorado.Hasta.ToString()
                     + " Origen: " + Origen);
                 throw e;
             }
@@ -1347,7 +1347,7 @@ namespace PSIGImplementations
                 PSIGContracts.DatosLlamada llamada = new DatosLlamada(false, p_origen);
                 // GetSaldoFinalFisicoPartidas returns a saldo for one lot. A null Fecha is passed
                 // on unchanged.
-                return Convert.ToSingle(stockFisico.GetSaldoFinalFisicoPartidas(Estado, Articulo, Deposito, Partida, "CT", Fecha, empresa, llamada));
+                return Convert.ToDouble(stockFisico.GetSaldoFinalFisicoPartidas(Estado, Articulo, Deposito, Partida, "CT", Fecha, empresa, llamada));
             }
             catch (Exception e)
             {
@@ -1646,8 +1646,8 @@ namespace PSIGImplementations
                     + "Estado: " + StockFisico.Estado
                     + " Articulo: " + StockFisico.Articulo
                     + " Deposito: " + StockFisico.Deposito
-                    + " Desde: " + StockFisico.Hasta.ToString()
-                    + " Desde: " + StockFisico.Hasta.ToString()
+                    + " Desde: " + StockFisico.Desde.ToString()
+                    + " Hasta: " + StockFisico.Hasta.ToString()
                     + " Origen: " + Origen);
                 throw e;
             }
@@ -1685,8 +1685,8 @@ namespace PSIGImplementations
                     + "Estado: " + StockValorado.Estado
                     + " Articulo: " + StockValorado.Articulo
                     + " Deposito: " + StockValorado.Deposito
-                    + " Desde: " + StockValorado.Hasta.ToString()
-                    + " Desde: " + StockValorado.Hasta.ToString()
+                    + " Desde: " + StockValorado.Desde.ToString()
+                    + " Hasta: " + StockValorado.Hasta.ToString()
                     + " Origen: " + Origen);
                 throw e;
             }
@@ -2798,8 +2798,7 @@ namespace PSIGImplementations
             {
                 Util.Tracear(" SetAccionesAutomaticas ");
                 Util.Tracear(e);
-                // On failure the caller receives "" instead of an exception.
-                return resultado;
+                throw e;
             }
             finally
             {

@@ -120,7 +120,14 @@ namespace PSIGImplementations
                 AmbienteDeEjecucion lAmbienteDeEjecucion =
                     Inicializacion(mAmbienteDeEjecucion.Usuario.UsuarioPsig, mAmbienteDeEjecucion.Usuario.Password, mAmbienteDeEjecucion.ConnectionStringSistema,
                     "DatoBase", "Visualizacion", " no tiene permiso para la base: " + pBase, false);
-                return saldosContables.GetBaseExpandida(pBase, lAmbienteDeEjecucion.Connection, lAmbienteDeEjecucion.DatosLlamada);
+                try
+                {
+                    return saldosContables.GetBaseExpandida(pBase, lAmbienteDeEjecucion.Connection, lAmbienteDeEjecucion.DatosLlamada);
+                }
+                finally
+                {
+                    ReleaseConnectionFromConnectionManager(lAmbienteDeEjecucion.Connection, mAmbienteDeEjecucion.ConnectionStringSistema);
+                }
             }
             throw new Exception(errorMalCreadoPsigOperaciones);
         }
@@ -1830,7 +1837,7 @@ namespace PSIGImplementations
             {
                 Util.Tracear(" GetEntidadPaginarFromString ", this.EsLocal);
                 Util.Tracear(ex, this.EsLocal);
-                return EntidadPaginar.Rubro;
+                throw ex;
             }
         }
         public ResponseDatoEntidad DatoRubro(string pRubro, string pAtributo, string pOrigen, string pUsuario, string pPassword)
@@ -2343,6 +2350,7 @@ namespace PSIGImplementations
             {
                 Util.Tracear(" EmpresaSistema ", this.EsLocal);
                 Util.Tracear(ex, this.EsLocal);
+                throw ex;
             }
         }
         public ResponseString ActualizarBuffer(string pOrigen)
@@ -2788,7 +2796,7 @@ namespace PSIGImplementations
                         RubrosSigno lRubrosSigno = new RubrosSigno();
                         lRubrosSigno.Rubro = pBase;
 
-                        SaldosContablesImportes lSaldosContablesImportes = this.saldosContables.GetEvolucion_SaldosContImportes(pFuncion.EndsWith("D"), lRubrosSigno,
+                        SaldosContablesImportes lSaldosContablesImportes = this.saldosContables.GetEvolucion_SaldosContImportes(pFuncion.ToUpperInvariant().EndsWith("D"), lRubrosSigno,
                             pCodigo, false, pCodVista, pDesde, pHasta, lAmbienteDeEjecucion.Connection, lAmbienteDeEjecucion.DatosLlamada, null, null, string.Equals(pFuncion.ToUpperInvariant(), "ES") || string.Equals(pFuncion.ToUpperInvariant(), "ESD"), pContabilidad);
                         SaldosContables lSaldosContables = new SaldosContables(lAmbienteDeEjecucion.Connection.TipoBaseDatos);
                         if (string.Equals(pFuncion.ToUpperInvariant(), "SF") || string.Equals(pFuncion.ToUpperInvariant(), "SFD"))
@@ -3203,10 +3211,10 @@ namespace PSIGImplementations
 
         public ResponseDouble PSIGSTK(string pFuncion, string pAnalisis, string pContabilidad, string pOrdenMascara, string pParametro1, string pParametro2, string pParametro3, string pParametro4, int pMesDesde, int pAnioDesde, int pMesHasta, int pAnioHasta, string pOrigen, string pUsuario, string pPassword)
         {
-            DateTime lFechaDesdeDesde = new DateTime(pAnioDesde, pMesDesde, 1);
-            DateTime lFechaDesdeHasta = new DateTime(pAnioHasta, pMesHasta, 1);
-            DateTime lFechaDesde = new DateTime(pAnioDesde, pMesDesde, 1);
-            DateTime lFechaHasta = new DateTime(pAnioHasta, pMesHasta, 1);
+            var lFechaDesdeDesde = (Year: pAnioDesde, Month: pMesDesde, Day: 1);
+            var lFechaDesdeHasta = (Year: pAnioHasta, Month: pMesHasta, Day: 1);
+            DateTime lFechaDesde = new DateTime(Math.Max(pAnioDesde, 1), 1, 1).AddMonths(Math.Max(pMesDesde, 1) - 1);
+            DateTime lFechaHasta = new DateTime(Math.Max(pAnioHasta, 1), 1, 1).AddMonths(Math.Max(pMesHasta, 1) - 1);
 
             if (lFechaDesdeDesde.Year <= 0 || lFechaDesdeDesde.Month <= 0 || lFechaDesdeDesde.Day <= 0)
             {
@@ -3230,11 +3238,13 @@ namespace PSIGImplementations
             }
             while (lFechaDesdeDesde.Month <= 0)
             {
+                lFechaDesdeDesde.Month += 12;
                 lFechaDesde = lFechaDesde.AddMonths(12);
                 lFechaDesde = lFechaDesde.AddYears(-1);
             }
             while (lFechaDesdeDesde.Month > 12)
             {
+                lFechaDesdeDesde.Month -= 12;
                 lFechaDesde = lFechaDesde.AddYears(1);
                 lFechaDesde = lFechaDesde.AddMonths(-12);
             }
@@ -3262,13 +3272,15 @@ namespace PSIGImplementations
 
             while (lFechaDesdeHasta.Month <= 0)
             {
-                lFechaHasta = lFechaDesde.AddMonths(12);
-                lFechaHasta = lFechaDesde.AddYears(-1);
+                lFechaDesdeHasta.Month += 12;
+                lFechaHasta = lFechaHasta.AddMonths(12);
+                lFechaHasta = lFechaHasta.AddYears(-1);
             }
             while (lFechaDesdeHasta.Month > 12)
             {
-                lFechaHasta = lFechaDesde.AddYears(1);
-                lFechaHasta = lFechaDesde.AddMonths(-12);
+                lFechaDesdeHasta.Month -= 12;
+                lFechaHasta = lFechaHasta.AddYears(1);
+                lFechaHasta = lFechaHasta.AddMonths(-12);
             }
 
             return PSIGEstadisticas(pFuncion, pAnalisis, pContabilidad, pOrdenMascara, pParametro1, pParametro2, pParametro3, pParametro4, lFechaDesde, lFechaHasta, pOrigen, pUsuario, pPassword);
@@ -3382,6 +3394,10 @@ namespace PSIGImplementations
                     {
                         response = this.Estadistica_Evolucion(pAnalisis, pContabilidad, pOrdenMascara, pParametro1, pParametro2, pParametro3, pParametro4, pFechaDesde, pFechaHasta, pOrigen, true, pUsuario, pPassword);
                     }
+                }
+                else
+                {
+                    throw new Exception("La operacion no es valida.");
                 }
                 return response;
             }

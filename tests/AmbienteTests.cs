@@ -1,4 +1,6 @@
 using System;
+using System.Data.Odbc;
+using System.Linq;
 using Interfaces;
 using PSIGImplementations;
 using Xunit;
@@ -22,7 +24,7 @@ namespace PSIGTests
                 + "(1, '2024-02-05', '1101', 'C1', 'F', 200, 0, 'Venta'), (2, '2024-02-25', '1101', 'C1', 'F', 0, 80, 'Cobro'),"
                 + "(3, '2024-02-10', '1101', 'C2', 'F', 40, 0, 'Venta');"
                 + "INSERT INTO usuarios VALUES ('ana', 'clave', true, 'psig', 'psig'), ('carla', 'clave', true, 'psig', 'psig');"
-                + "INSERT INTO permisos VALUES ('ana', 'SaldoContable', 'Visualizacion');");
+                + "INSERT INTO permisos VALUES ('ana', 'SaldoContable', 'Visualizacion'), ('ana', 'DatoBase', 'Visualizacion');");
         }
 
         private static PSIGOperaciones Operaciones(string pUsuario)
@@ -45,6 +47,25 @@ namespace PSIGTests
 
             Exception lSinPermiso = Assert.Throws<Exception>(() => Operaciones("carla").SaldoFinal(true, "1101", "C1", false, "F", new DateTime(2024, 2, 10)));
             Assert.Equal("El Usuario: carla no tiene permiso para calcular el Saldo", lSinPermiso.Message);
+        }
+
+        [Fact]
+        public void BaseExpandidaConElAmbienteDevuelveSuConexion()
+        {
+            PSIGOperaciones lOperaciones = Operaciones("ana");
+            using (OdbcConnection lConexion = new OdbcConnection("DSN=" + BaseDeDatos.Origen))
+            {
+                lConexion.Open();
+                OdbcCommand lCuenta = new OdbcCommand("SELECT count(*) FROM pg_stat_activity WHERE datname = ?", lConexion);
+                lCuenta.Parameters.AddWithValue("datname", BaseDeDatos.Origen);
+                Assert.Equal("1101:-1", string.Join(",", lOperaciones.GetBaseExpandida("1101").Rubros.Select(r => r.Rubro + ":" + r.Signo)));
+                object lTrasUna = lCuenta.ExecuteScalar();
+                for (int i = 0; i < 3; i++)
+                {
+                    lOperaciones.GetBaseExpandida("1101");
+                }
+                Assert.Equal(lTrasUna, lCuenta.ExecuteScalar());
+            }
         }
 
         [Fact]

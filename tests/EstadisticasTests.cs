@@ -22,6 +22,7 @@ namespace PSIGTests
                 + "('VTA', '2024-01-10', 'C1', 'A1', 'F', 100, 0), ('VTA', '2024-01-20', 'C1', 'A1', 'F', 0, 30),"
                 + "('VTA', '2024-02-05', 'C1', 'A1', 'F', 200, 0), ('VTA', '2024-02-25', 'C1', 'A1', 'F', 0, 80),"
                 + "('VTA', '2024-02-10', 'C2', 'A1', 'F', 40, 0), ('VTA', '2024-01-10', 'C1', 'A1', 'G', 50, 0);"
+                + "INSERT INTO datosempresa VALUES ('Acme SA', '2024-02-15');"
                 + "INSERT INTO usuarios VALUES ('ana', 'clave', true, 'psig', 'psig');"
                 + "INSERT INTO permisos VALUES ('ana', 'Estadistica', 'Visualizacion'), ('ana', 'DatoEstadistica', 'Visualizacion');");
         }
@@ -41,6 +42,8 @@ namespace PSIGTests
             Assert.Equal(110, lWS.Estadistica_CreditoDebito("VTA", "F", "", "C1", "", "", "", D(1, 15), D(2, 10), true, O, "psig", "psig").ResponseValue);
             Assert.Equal(300, lWS.Estadistica_CreditoDebito("VTA", "F", "", "C1", "", "", "", D(1, 15), D(2, 10), false, O, "psig", "psig").ResponseValue);
             Assert.Equal(70, lWS.PSIGSTK("SI", "VTA", "F", "", "C1", "", "", "", 2, 2024, 2, 2024, O, "psig", "psig").ResponseValue);
+            // Month and year 0 or less count from the company's last update (February 2024): January to February.
+            Assert.Equal(190, lWS.PSIGSTK("ES", "VTA", "F", "", "C1", "", "", "", -1, 0, 0, 0, O, "psig", "psig").ResponseValue);
             Assert.Equal(120, lWS.PSIGEstadisticas("ES", "VTA", "F", "", "C1", "", "", "", D(2, 1), D(2, 29), O, "psig", "psig").ResponseValue);
             Assert.Equal("Ventas por cliente", lWS.DatoEstadistica("VTA", "nombre", O, "psig", "psig").ResponseValue);
         }
@@ -107,8 +110,8 @@ namespace PSIGTests
         public void FuncionDesconocida()
         {
             ImplePSIGWS lWS = new ImplePSIGWS();
-            Assert.Null(lWS.PSIGSTK("XX", "VTA", "F", "", "C1", "", "", "", 1, 2024, 2, 2024, O, "psig", "psig"));
-            Assert.Null(lWS.PSIGEstadisticas("XX", "VTA", "F", "", "C1", "", "", "", D(1, 1), D(2, 1), O, "psig", "psig"));
+            Assert.Equal("La operacion no es valida.", Assert.Throws<Exception>(() => lWS.PSIGSTK("XX", "VTA", "F", "", "C1", "", "", "", 1, 2024, 2, 2024, O, "psig", "psig")).Message);
+            Assert.Equal("La operacion no es valida.", Assert.Throws<Exception>(() => lWS.PSIGEstadisticas("XX", "VTA", "F", "", "C1", "", "", "", D(1, 1), D(2, 1), O, "psig", "psig")).Message);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using PSIGContracts;
@@ -65,11 +66,12 @@ namespace PSIGTests
             Assert.Equal("cliente=C1,contrato=K1,descripcion=Mantenimiento;cliente=C1,contrato=K2,descripcion=Horas",
                 Filas(Paginar(EntidadPaginar.ClieContrato, new List<DbField>(), 2, null, null)));
 
-            // Sin origen: la cadena de conexión del llamador.
-            PagingEntity lEntidad = mWS.GetPagingEntity(EntidadPaginar.ClieContrato, "", "", "", "DSN=" + O);
+            // Sin origen: la base del sistema (Conection), no la cadena de conexión que manda el llamador.
+            PagingEntity lEntidad = mWS.GetPagingEntity(EntidadPaginar.ClieContrato, "", "", "", "DSN=otra");
+            Assert.Equal(new[] { "rubro" }, new ImplePSIGWS_Auth().GetPagingEntity(EntidadPaginar.Rubro, "", "", "", "DSN=otra").CamposOrden);
             Assert.Equal(new[] { "cliente", "contrato" }, lEntidad.CamposOrden);
             Assert.Equal("cliente=C2,contrato=K1;cliente=C3,contrato=K1",
-                Filas(mWS.PaginacionEntidad(lEntidad, Campos("contrato", "K2", "cliente", "C1"), 5, new List<string> { "cliente", "contrato" }, null, "", "", "", "DSN=" + O)));
+                Filas(mWS.PaginacionEntidad(lEntidad, Campos("contrato", "K2", "cliente", "C1"), 5, new List<string> { "cliente", "contrato" }, null, "", "", "", "DSN=otra")));
             Assert.Empty(Paginar(EntidadPaginar.ClieContrato, Campos("cliente", "C3", "contrato", "K1"), 2, null, null).Valores);
         }
 
@@ -85,7 +87,7 @@ namespace PSIGTests
         [Fact]
         public void EntidadDesconocida()
         {
-            Assert.Equal(EntidadPaginar.Rubro, mWS.GetEntidadPaginarFromString("Factura"));
+            Assert.Equal("Entidad desconocida: Factura", Assert.Throws<Exception>(() => mWS.GetEntidadPaginarFromString("Factura")).Message);
             Assert.Empty(mWS.GetFiltrosEntidad((EntidadPaginar)7));
             Assert.Null(mWS.GetPagingEntity((EntidadPaginar)7, O, "psig", "psig", ""));
         }
