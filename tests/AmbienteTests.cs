@@ -56,15 +56,13 @@ namespace PSIGTests
             using (OdbcConnection lConexion = new OdbcConnection("DSN=" + BaseDeDatos.Origen))
             {
                 lConexion.Open();
-                OdbcCommand lCuenta = new OdbcCommand("SELECT count(*) FROM pg_stat_activity WHERE datname = ?", lConexion);
-                lCuenta.Parameters.AddWithValue("datname", BaseDeDatos.Origen);
                 Assert.Equal("1101:-1", string.Join(",", lOperaciones.GetBaseExpandida("1101").Rubros.Select(r => r.Rubro + ":" + r.Signo)));
-                object lTrasUna = lCuenta.ExecuteScalar();
+                object lTrasUna = BaseDeDatos.Conexiones(lConexion);
                 for (int i = 0; i < 3; i++)
                 {
                     lOperaciones.GetBaseExpandida("1101");
                 }
-                Assert.Equal(lTrasUna, lCuenta.ExecuteScalar());
+                Assert.Equal(lTrasUna, BaseDeDatos.Conexiones(lConexion));
             }
         }
 

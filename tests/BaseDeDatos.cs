@@ -1,6 +1,8 @@
 using System;
+using System.Data.Odbc;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace PSIGTests
@@ -30,6 +32,28 @@ namespace PSIGTests
         {
             Psql(Origen, "-c", "DO $$DECLARE t text; BEGIN FOR t IN SELECT tablename FROM pg_tables WHERE schemaname = 'public' LOOP "
                 + "EXECUTE 'TRUNCATE TABLE ' || quote_ident(t) || ' CASCADE'; END LOOP; END$$; " + pSql);
+        }
+
+        /// <summary>
+        /// The backends open on the test database, read once the count holds still: the backend of a
+        /// closed connection leaves pg_stat_activity a moment after the close.
+        /// </summary>
+        public static object Conexiones(OdbcConnection pConexion)
+        {
+            OdbcCommand lCuenta = new OdbcCommand("SELECT count(*) FROM pg_stat_activity WHERE datname = ?", pConexion);
+            lCuenta.Parameters.AddWithValue("datname", Origen);
+            object lAntes = lCuenta.ExecuteScalar();
+            for (int i = 0; i < 50; i++)
+            {
+                Thread.Sleep(100);
+                object lAhora = lCuenta.ExecuteScalar();
+                if (Equals(lAhora, lAntes))
+                {
+                    break;
+                }
+                lAntes = lAhora;
+            }
+            return lAntes;
         }
 
         private static void Psql(string pBase, string pOpcion, string pTexto)

@@ -79,15 +79,13 @@ namespace PSIGTests
             using (OdbcConnection lConexion = new OdbcConnection("DSN=" + O))
             {
                 lConexion.Open();
-                OdbcCommand lCuenta = new OdbcCommand("SELECT count(*) FROM pg_stat_activity WHERE datname = ?", lConexion);
-                lCuenta.Parameters.AddWithValue("datname", O);
                 mWS.DatoMoneda("2", "nombre", O, "psig", "psig");
-                object lTrasUna = lCuenta.ExecuteScalar();
+                object lTrasUna = BaseDeDatos.Conexiones(lConexion);
                 for (int i = 0; i < 3; i++)
                 {
                     mWS.DatoMoneda("2", "nombre", O, "psig", "psig");
                 }
-                Assert.Equal(lTrasUna, lCuenta.ExecuteScalar());
+                Assert.Equal(lTrasUna, BaseDeDatos.Conexiones(lConexion));
             }
         }
 
