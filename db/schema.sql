@@ -1,7 +1,7 @@
 -- The one schema of the service: the system tables (users, permissions, sessions, the system
 -- company) and the company tables that the operations read. One PostgreSQL database may hold both.
 
--- Stock físico (issue 5)
+-- Stock físico
 CREATE TABLE estados (
     estado varchar(10) PRIMARY KEY,
     nombre varchar(60),
@@ -52,7 +52,7 @@ CREATE TABLE cierresstock (
     PRIMARY KEY (estado, deposito, fecha)
 );
 
--- Stock valorado (issue 6)
+-- Stock valorado
 -- El valor de la entrada o la salida de un movimiento de movimientosstock en una contabilidad.
 CREATE TABLE valoresstock (
     movimiento integer NOT NULL,
@@ -62,7 +62,7 @@ CREATE TABLE valoresstock (
     PRIMARY KEY (movimiento, contabilidad)
 );
 
--- Numeradores y boletas (issue 14)
+-- Numeradores y boletas
 CREATE TABLE numeradores (
     numerador varchar(20) NOT NULL,
     local varchar(20) NOT NULL,
@@ -80,7 +80,7 @@ CREATE TABLE boletas (
     contrato varchar(20) NOT NULL
 );
 
--- Transacciones, facturas y monitores (issue 12)
+-- Transacciones, facturas y monitores
 CREATE TABLE transacciones (
     transaccion integer PRIMARY KEY,
     fecha date NOT NULL,
@@ -111,7 +111,7 @@ CREATE TABLE monitorfilas (
     PRIMARY KEY (monitor, fecha, tipodoc, numero)
 );
 
--- Usuarios, empresas y permisos (issue 3)
+-- Usuarios, empresas y permisos
 -- Application users with their password, active flag and the database login they connect with.
 CREATE TABLE usuarios (
     usuario varchar(50) PRIMARY KEY,
@@ -149,7 +149,7 @@ CREATE TABLE empresasistema (
     empresa varchar(50) PRIMARY KEY
 );
 
--- Listas de precios (issue 8)
+-- Listas de precios
 -- Precio de un artículo en una lista y moneda, en la unidad dada, vigente desde fecha hasta la fila
 -- siguiente del mismo artículo, lista y moneda.
 CREATE TABLE precios (
@@ -179,7 +179,7 @@ CREATE TABLE unidadesarticulos (
     PRIMARY KEY (articulo, unidad)
 );
 
--- Saldos contables (issue 4)
+-- Saldos contables
 -- A balance is (credito - debito) * signo of the rubro: signo -1 for accounts that grow with debits.
 CREATE TABLE rubros (rubro varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1, moneda int);
 CREATE TABLE codigos (codigo varchar(20) PRIMARY KEY, nombre varchar(100), cuentaauxiliar varchar(20), grupoeconomico varchar(20));
@@ -192,7 +192,7 @@ CREATE TABLE movimientoscontables (numero serial PRIMARY KEY, asiento int NOT NU
     rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL, contabilidad varchar(20) NOT NULL,
     debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0, concepto varchar(100));
 
--- Documentos, pagos, acciones automáticas y archivos (issue 13)
+-- Documentos, pagos, acciones automáticas y archivos
 -- A document of an account (rubro) and code; cancelado: paid off. A payment's amount goes to
 -- documents in pagosdocumentos; what it does not assign is on account.
 CREATE TABLE documentos (documento bigint PRIMARY KEY, rubro varchar(20) NOT NULL, codigo varchar(20) NOT NULL,
@@ -209,7 +209,7 @@ CREATE TABLE archivostransacciones (transaccion int, nombre varchar(200), imagen
     contenido bytea NOT NULL, PRIMARY KEY (transaccion, nombre));
 CREATE TABLE imagenesasientos (asiento int, nombre varchar(200), contenido bytea NOT NULL, PRIMARY KEY (asiento, nombre));
 
--- Estadísticas (issue 7)
+-- Estadísticas
 -- An analysis: its attributes (DatoEstadistica reads any column by name) and its signo: a balance is
 -- (credito - debito) * signo, as for rubros.
 CREATE TABLE estadisticas (estadistica varchar(20) PRIMARY KEY, nombre varchar(100), signo smallint NOT NULL DEFAULT 1);
@@ -219,7 +219,7 @@ CREATE TABLE movimientosestadisticas (numero serial PRIMARY KEY, estadistica var
     parametro3 varchar(20) NOT NULL DEFAULT '', parametro4 varchar(20) NOT NULL DEFAULT '',
     contabilidad varchar(20) NOT NULL, debito numeric(18,2) NOT NULL DEFAULT 0, credito numeric(18,2) NOT NULL DEFAULT 0);
 
--- Paginación de entidades (issue 11)
+-- Paginación de entidades
 -- Los contratos de cada cliente (entidad ClieContrato); las cuentas (Rubro) son la tabla rubros.
 CREATE TABLE clientescontratos (
     cliente varchar(20) NOT NULL,
@@ -228,7 +228,7 @@ CREATE TABLE clientescontratos (
     PRIMARY KEY (cliente, contrato)
 );
 
--- Listas de entidades (issue 10)
+-- Listas de entidades
 -- Las cuentas auxiliares (codigos.cuentaauxiliar) y las familias de artículos (articulos.familia).
 CREATE TABLE cuentasauxiliares (cuentaauxiliar varchar(20) PRIMARY KEY, nombre varchar(100));
 CREATE TABLE familias (familia varchar(20) PRIMARY KEY, nombre varchar(100));
@@ -249,7 +249,7 @@ CREATE TABLE empresascontactos (empresa varchar(20) PRIMARY KEY, nombre varchar(
 CREATE TABLE contactos (empresa varchar(20), contacto varchar(20), nombre varchar(100), categoria varchar(20),
     telefono varchar(30), correo varchar(100), PRIMARY KEY (empresa, contacto));
 
--- Datos de entidades (issue 9)
+-- Datos de entidades
 -- Las monedas (el código entero de rubros, contabilidades y documentos) y su tipo de cambio de cada
 -- fecha: oficial, comprador y vendedor.
 CREATE TABLE monedas (moneda int PRIMARY KEY, nombre varchar(100));
