@@ -22,7 +22,7 @@ namespace DotNet
         {
             mTipoBD = pTipoBD;
         }
-        public List<string> GetEmpresas(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string p3, object p4)
+        public List<string> GetEmpresas(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string pConnectionStringSistema, object pContextSistema)
         {
             DataTable lEmpresas;
             if (pDatosLlamada.LogIn)
@@ -56,7 +56,7 @@ namespace DotNet
         {
             ConnectionManager.Instance(ConfigurationManager.AppSettings["Conection"], pEsLocal).CloseConnections(pOrigen);
         }
-        public Retorno ValidarUsuario(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string p3, object p4, string pDescripcion)
+        public Retorno ValidarUsuario(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string pConnectionStringSistema, object pContextSistema, string pDescripcion)
         {
             Retorno lRetorno = new Retorno();
             lRetorno.Descripcion = Rechazo(pDatosLlamada, pTipoBD);
@@ -68,7 +68,7 @@ namespace DotNet
             Ejecutar(pTipoBD, "INSERT INTO sesiones (usuario, descripcion, inicio) VALUES (?, ?, CURRENT_TIMESTAMP)", pDatosLlamada.Usuario, pDescripcion);
             return lRetorno;
         }
-        public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pControlador, string pAccion, TipoBD pTipoBD, string pConnectionStringSistema, object p6, string p7, object p8)
+        public bool ValidarPermisoAccionSistema(DatosLlamada pDatosLlamada, string pControlador, string pAccion, TipoBD pTipoBD, string pConnectionStringSistema, object pNotificacion, string pTerminal, object pContextSistema)
         {
             if (!pDatosLlamada.LogIn)
             {
@@ -83,7 +83,7 @@ namespace DotNet
             Validar(pDatosLlamada, pTipoBD);
             return Ejecutar(pTipoBD, "UPDATE sesiones SET fin = CURRENT_TIMESTAMP, descripcionfin = ? WHERE usuario = ? AND fin IS NULL", pDescripcion, pDatosLlamada.Usuario) > 0;
         }
-        public bool UsuarioEmpresaValida(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string p3, object p4, string p5)
+        public bool UsuarioEmpresaValida(DatosLlamada pDatosLlamada, TipoBD pTipoBD, string pConnectionStringSistema, object pContextSistema, string pDescripcion)
         {
             if (!pDatosLlamada.LogIn)
             {

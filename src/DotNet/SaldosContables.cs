@@ -109,7 +109,7 @@ namespace DotNet
         /// The movements of a code or group in rubro pBase between two dates (either may be null),
         /// each with the running balance of its contabilidad.
         /// </summary>
-        public List<EstadoCuenta> GetEstadoCuenta(string pBase, string pCodigo, bool pEsGrupo, DateTime? pDesde, DateTime? pHasta, DatosLlamada pDatosLlamada, ConnectionClass pConnection, string p8)
+        public List<EstadoCuenta> GetEstadoCuenta(string pBase, string pCodigo, bool pEsGrupo, DateTime? pDesde, DateTime? pHasta, DatosLlamada pDatosLlamada, ConnectionClass pConnection, string pOrigen)
         {
             DateTime lUltima = DateTime.MinValue;
             Dictionary<string, double> lSaldos = pDesde.HasValue
