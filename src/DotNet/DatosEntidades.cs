@@ -231,7 +231,7 @@ namespace DotNet
         /// Los precios vigentes a pArticulo.Fecha (hoy si no viene) por artículo, lista y moneda; Articulo,
         /// Lista y Moneda vacíos no filtran.
         /// </summary>
-        public List<DatoArticuloPrecio> GetArticulosPrecio(DatoArticuloPrecio pArticulo, ConnectionClass pConnection, bool p3)
+        public List<DatoArticuloPrecio> GetArticulosPrecio(DatoArticuloPrecio pArticulo, ConnectionClass pConnection, bool pEsLocal)
         {
             return ListaDePrecio.GetPreciosPedidos(pArticulo.Articulo, pArticulo.Lista, pArticulo.Moneda, pArticulo.Fecha, pConnection)
                 .Select(p => p[0]).ToList();
@@ -239,7 +239,7 @@ namespace DotNet
         /// <summary>
         /// Como GetArticulosPrecio, con el precio anterior al vigente y su fecha (nulos si no hubo).
         /// </summary>
-        public List<DatoArticuloPrecioActualAnterior> GetArticulosPrecio_PrecioAnt(DatoArticuloPrecioActualAnterior pArticulo, ConnectionClass pConnection, bool p3)
+        public List<DatoArticuloPrecioActualAnterior> GetArticulosPrecio_PrecioAnt(DatoArticuloPrecioActualAnterior pArticulo, ConnectionClass pConnection, bool pEsLocal)
         {
             List<DatoArticuloPrecioActualAnterior> lPrecios = new List<DatoArticuloPrecioActualAnterior>();
             foreach (List<DatoArticuloPrecio> lFilas in ListaDePrecio.GetPreciosPedidos(pArticulo.Articulo, pArticulo.Lista, pArticulo.Moneda, pArticulo.Fecha, pConnection))
