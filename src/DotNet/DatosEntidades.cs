@@ -343,12 +343,12 @@ namespace DotNet
         public List<DatoUsuario> GetDatoUsuario(DatoUsuario pUsuario, ConnectionClass pConnection)
         {
             List<DatoUsuario> lUsuarios = new List<DatoUsuario>();
-            using (System.Data.Odbc.OdbcCommand lComando = new System.Data.Odbc.OdbcCommand(
+            using (OdbcCommand lComando = new OdbcCommand(
                 "SELECT usuario FROM usuarios WHERE usuario = ? AND contrasena = ? AND activo", pConnection.OdbcConn))
             {
                 lComando.Parameters.AddWithValue("", pUsuario.Usuario);
                 lComando.Parameters.AddWithValue("", pUsuario.Password);
-                using (System.Data.Odbc.OdbcDataReader lLector = lComando.ExecuteReader())
+                using (OdbcDataReader lLector = lComando.ExecuteReader())
                 {
                     while (lLector.Read())
                     {

@@ -13,11 +13,11 @@ namespace DotNet
     /// </summary>
     public class Documentos
     {
-        private TipoBD gTipoBD;
+        private readonly TipoBD mTipoBD;
 
         public Documentos(string pConnectionString, TipoBD pTipoBD)
         {
-            gTipoBD = pTipoBD;
+            mTipoBD = pTipoBD;
         }
         /// <summary>
         /// The documents dated up to pFecha of each rubro of base pBase and of code pCodigo (each code
@@ -39,7 +39,7 @@ namespace DotNet
             }
             lSql += " ORDER BY d.codigo, d.fecha, d.documento";
             List<Inventario> lInventario = new List<Inventario>();
-            foreach (RubrosSigno lRubro in new SaldosContables(gTipoBD).GetBaseExpandida(pBase, pConnection, pDatosLlamada).Rubros)
+            foreach (RubrosSigno lRubro in new SaldosContables(mTipoBD).GetBaseExpandida(pBase, pConnection, pDatosLlamada).Rubros)
             {
                 OdbcCommand lCommand = new OdbcCommand(lSql, pConnection.OdbcConn);
                 lCommand.Parameters.AddWithValue("", lRubro.Rubro);
